@@ -1,0 +1,65 @@
+/*
+ * Navigates the embedded browser to the link whose visible text exactly equals the stored text,
+ * then raises Acted once the browser reports that the new page has loaded.
+ */
+using System.Windows.Forms;
+using mshtml;
+using Sollanor.CallaDex.Web;
+using Sollanor.CallaDex.Win;
+
+namespace Sollanor.CallaDex
+{
+	#region Class FollowLink
+	/// <summary>
+	/// Follows the link whose text matches the given text.
+	/// </summary>
+	public class FollowLink : IWebAgent
+	{
+		public FollowLink(string linkText)
+		{
+			m_linkText = linkText;
+		}
+
+		public event Acted Acted;
+
+		public void Act(CallaDexExplorer browser)
+		{
+			m_browser = browser;
+
+			HTMLDocument doc = (HTMLDocument)browser.Document;
+			IHTMLElement el;
+			IHTMLAnchorElement anchor;
+			// Every element in the current document is checked, and only anchors whose innerText
+			// equals m_linkText exactly are followed, so case and whitespace must match.
+			foreach (object obj in doc.all)
+			{
+				el = (IHTMLElement)obj;
+				if (el is IHTMLAnchorElement)
+				{
+					anchor = (IHTMLAnchorElement)el;
+					if (el.innerText == m_linkText)
+					{
+						// The handler is subscribed before Navigate, so the load-complete event
+						// cannot be missed; NavigateOk removes it again.
+						browser.NavigateOk += new CallaDexExplorer.CallaDexExplorerEvent(this.NavigateOk);
+						browser.Navigate(anchor.href);
+					}
+				}
+			}
+		}
+
+		private void NavigateOk()
+		{
+			if (Acted != null)
+				Acted();
+
+			// Removing with a newly created delegate works because delegates to the same method on
+			// the same instance compare equal.
+			m_browser.NavigateOk -= new CallaDexExplorer.CallaDexExplorerEvent(this.NavigateOk);
+		}
+
+		private string m_linkText;
+		private CallaDexExplorer m_browser;
+	}
+	#endregion
+}

@@ -1,0 +1,76 @@
+using System;
+using SHDocVw;
+
+namespace Sollanor.CallaDex
+{
+	public class WebPageToInfoletsFunction : Function
+	{
+		public ScheduleFunction schedule;
+		public FunctionCollection functions;
+		private NavigateHtml navigate = new NavigateHtml();
+		private ExtractWebPageText extract = new ExtractWebPageText();
+		private TextRemoveRowsBeforeAndIncluding start = new TextRemoveRowsBeforeAndIncluding();
+		private TextRemoveRowsAfterAndIncluding stop = new TextRemoveRowsAfterAndIncluding();
+		private SplitText split = new SplitText();
+		private ShiftText shift = new ShiftText();
+		private InfoletExtractor extractor = new InfoletExtractor();
+
+		public WebPageToInfoletsFunction() : base(typeof(object),typeof(Text))
+		{
+			functions = new FunctionCollection();
+			schedule = new ScheduleFunction(functions);
+
+			functions.Add(navigate);
+			functions.Add(extract);
+			functions.Add(start);
+			functions.Add(stop);
+			functions.Add(split);
+			functions.Add(extractor);
+			functions.Add(shift);
+		}
+
+		public void Test()
+		{
+			InternetExplorerClass ie = new InternetExplorerClass();
+			navigate.Input = new Sollanor.Internet.Explorer(ie);
+			schedule.Interval = TimeSpan.FromSeconds(30);
+			
+			navigate.URL = "http://news.example";
+			start.SearchFor = "relations";
+			start.Trim = true;
+			stop.SearchFor = "More News";
+			stop.Trim = true;
+			split.SplitTag = @"[0-9][0-9]?[/][0-9][0-9]?[/][0-9][0-9]?";
+		}
+
+		public void CreateUI(WizardForm wz)
+		{
+			InternetExplorerClass ie = new InternetExplorerClass();
+
+			navigate.URL = "http://home.example";
+			navigate.Input = new Sollanor.Internet.Explorer(ie);
+
+			wz.AddForm(new BrowserForm(navigate, this));
+			wz.AddForm(new StartForm(start));
+			wz.AddForm(new StopForm(stop));
+			wz.AddForm(new SplitForm(split));
+			wz.AddForm(new ExtractForm(extractor));
+			wz.AddForm(new ScheduleForm(schedule));
+		}
+
+		[System.Xml.Serialization.XmlIgnore]
+		public ScheduleFunction FunctionSchedule
+		{
+			get
+			{
+				return schedule;
+			}
+		}
+
+		public override void Run()
+		{
+			functions.Run();
+		}
+
+	}
+}
