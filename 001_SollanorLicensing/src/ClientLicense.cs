@@ -22,7 +22,7 @@ namespace Sollanor.Licensing
         {
             get
             {
-                return Algorithms.Encrypt(MacAddress + ";" + ExpiresAt.ToString("yyyy-MM-dd HH:mm:ss") + ";" + LicenseKey + ";" + LastContactAt.ToString("yyyy-MM-dd hh:mm:ss") + ";" + Valid.ToString() + ";" + LastCheckedAt.ToString("yyyy-MM-dd hh:mm:ss"));
+                return Algorithms.Encrypt(MacAddress + ";" + ExpiresAt.ToString("yyyy-MM-dd HH:mm:ss") + ";" + LicenseKey + ";" + LastContactAt.ToString("yyyy-MM-dd HH:mm:ss") + ";" + Valid.ToString() + ";" + LastCheckedAt.ToString("yyyy-MM-dd HH:mm:ss"));
             }
         }
 

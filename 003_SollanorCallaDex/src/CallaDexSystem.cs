@@ -3,7 +3,6 @@
  * fresh array on every call, so callers may change the result without affecting later calls.
  */
 using System;
-using Sollanor.CallaDex.Win;
 
 namespace Sollanor.CallaDex
 {

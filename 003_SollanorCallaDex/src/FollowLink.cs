@@ -5,7 +5,7 @@
 using System.Windows.Forms;
 using mshtml;
 using Sollanor.CallaDex.Web;
-using Sollanor.CallaDex.Win;
+using WebBrowser = Sollanor.Internet.WebBrowser;
 
 namespace Sollanor.CallaDex
 {
@@ -22,7 +22,7 @@ namespace Sollanor.CallaDex
 
 		public event Acted Acted;
 
-		public void Act(CallaDexExplorer browser)
+		public void Act(WebBrowser browser)
 		{
 			m_browser = browser;
 
@@ -41,7 +41,7 @@ namespace Sollanor.CallaDex
 					{
 						// The handler is subscribed before Navigate, so the load-complete event
 						// cannot be missed; NavigateOk removes it again.
-						browser.NavigateOk += new CallaDexExplorer.CallaDexExplorerEvent(this.NavigateOk);
+						browser.DocumentComplete += new WebBrowser.WebBrowserEventHandler(this.NavigateOk);
 						browser.Navigate(anchor.href);
 					}
 				}
@@ -55,11 +55,11 @@ namespace Sollanor.CallaDex
 
 			// Removing with a newly created delegate works because delegates to the same method on
 			// the same instance compare equal.
-			m_browser.NavigateOk -= new CallaDexExplorer.CallaDexExplorerEvent(this.NavigateOk);
+			m_browser.DocumentComplete -= new WebBrowser.WebBrowserEventHandler(this.NavigateOk);
 		}
 
 		private string m_linkText;
-		private CallaDexExplorer m_browser;
+		private WebBrowser m_browser;
 	}
 	#endregion
 }

@@ -31,3 +31,17 @@ public class WebPage2 : InformationSource
 		}
 	}
 }
+
+namespace Sollanor.CallaDex.Web
+{
+	public delegate void Acted();
+
+	/// <summary>
+	/// Acts on the page of an embedded browser and tells when it is done.
+	/// </summary>
+	public interface IWebAgent
+	{
+		event Acted Acted;
+		void Act(Sollanor.Internet.WebBrowser browser);
+	}
+}

@@ -55,7 +55,10 @@ namespace Sollanor.CallaDex {
 					// Set the input if this is possible.
 					fn.Input = input;
 				}
-				fn.Run();
+				// Add made each filter the child of the one before, so the first one's run passes
+				// its output down the whole flow.
+				if (i == 0)
+					fn.Run();
 
 				if (fn.OutputType != null) {
 					// Get the new result if the process has changed.

@@ -20,7 +20,7 @@ namespace Sollanor.CallaDex {
 			this.Name = "Email function";
 			this.InputType = typeof(Sollanor.Messaging.EmailMessage);
 		}
-		public void OnNewEmail(EmailInbox.Email email) {
+		public void OnNewEmail(EmailMessage email) {
 			Input = email;
 			Run();
 		}
@@ -348,7 +348,7 @@ namespace Sollanor.CallaDex {
 			}
 			t.RemoveAfter(index);
 
-			t.RemoveAfter(index + RemoveBottomRowCount);
+			t.RemoveAfter(index - RemoveBottomRowCount);
 
 			// Trim the output.
 			if (Trim) 

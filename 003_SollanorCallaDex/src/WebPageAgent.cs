@@ -148,4 +148,6 @@ namespace Sollanor.CallaDex
 
 
 	} //WebPageAgent
+
+	public delegate void NewWebPage(IHTMLDocument2 document);
 } //namespace

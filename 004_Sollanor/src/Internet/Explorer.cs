@@ -177,8 +177,15 @@ namespace Sollanor.Internet
 		public Explorer(AxWebBrowser browser)
 		{
 			this.ie2 = browser;
-			this.ie2.DocumentComplete += new DWebBrowserEvents2_DocumentCompleteEventHandler(this.OnDocumentCompleteAx);
-			this.ie2.NavigateError += new DWebBrowserEvents2_NavigateErrorEventHandler(this.OnNavigateErrorAx);
+			this.ie2.DocumentComplete += new AxSHDocVw.DWebBrowserEvents2_DocumentCompleteEventHandler(this.OnDocumentCompleteAx);
+			this.ie2.NavigateError += new AxSHDocVw.DWebBrowserEvents2_NavigateErrorEventHandler(this.OnNavigateErrorAx);
+		}
+
+		public Explorer(InternetExplorer browser)
+		{
+			this.ie = browser;
+			this.ie.DocumentComplete += new SHDocVw.DWebBrowserEvents2_DocumentCompleteEventHandler(this.OnDocumentCompleteIE);
+			this.ie.NavigateError += new SHDocVw.DWebBrowserEvents2_NavigateErrorEventHandler(this.OnNavigateErrorIE);
 		}
 
 		private void OnDocumentCompleteAx(object source, DWebBrowserEvents2_DocumentCompleteEvent e)

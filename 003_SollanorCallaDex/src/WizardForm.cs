@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace Sollanor.CallaDex
+{
+	public class WizardForm : Form
+	{
+		public void AddForm(Form form)
+		{
+		}
+	}
+}
