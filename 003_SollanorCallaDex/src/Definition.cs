@@ -18,9 +18,9 @@ namespace Sollanor.CallaDex {
 			get { return sourceURL;}
 			set {
 				if (sourceURL != value) {
+					sourceURL = value;
 					if (sourceURLChanged != null)
 						sourceURLChanged();
-					sourceURL = value;
 				}
 			}
 		}
@@ -29,9 +29,9 @@ namespace Sollanor.CallaDex {
 			get { return resultInfo;}
 			set {
 				if (resultInfo != value) {
+					resultInfo = value;
 					if (resultInfoChanged != null)
 						resultInfoChanged();
-					resultInfo = value;
 				}
 			}
 		}

@@ -6,6 +6,8 @@ namespace Sollanor.CallaDex {
 	/// <summary>
 	/// All filters should inherit from this class.
 	/// </summary>
+	[XmlInclude(typeof(EmailFilter)), XmlInclude(typeof(CNNQuickNewsFilter)), XmlInclude(typeof(BreakingNewsFilter)),
+	XmlInclude(typeof(SciAmFilter)), XmlInclude(typeof(AddToInfoletsAgent))]
 	public class Filter {	
 		/// <summary>
 		/// The name of the filter.

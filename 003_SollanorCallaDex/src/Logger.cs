@@ -1,5 +1,6 @@
 /*
- * Takes LogEntry objects through Add; the class has no fields, so nothing is kept between calls.
+ * Writes each LogEntry given to Add to the console; the class has no fields, so nothing is kept
+ * between calls.
  */
 namespace Sollanor.CallaDex
 {
@@ -14,8 +15,7 @@ namespace Sollanor.CallaDex
 
 		public void Add(LogEntry logEntry)
 		{
-			
-
+			System.Console.WriteLine(logEntry.CreatedAt.ToString("yyyy-MM-dd HH:mm:ss") + " " + logEntry.Category + " [" + logEntry.Source + "] " + logEntry.Text);
 		}
 
 

@@ -1,11 +1,14 @@
 using System;
+using System.Xml.Serialization;
 using SHDocVw;
 
 namespace Sollanor.CallaDex
 {
 	public class WebPageToInfoletsFunction : Function
 	{
+		[XmlIgnore]
 		public ScheduleFunction schedule;
+		[XmlIgnore]
 		public FunctionCollection functions;
 		private NavigateHtml navigate = new NavigateHtml();
 		private ExtractWebPageText extract = new ExtractWebPageText();
@@ -25,8 +28,8 @@ namespace Sollanor.CallaDex
 			functions.Add(start);
 			functions.Add(stop);
 			functions.Add(split);
-			functions.Add(extractor);
 			functions.Add(shift);
+			functions.Add(extractor);
 		}
 
 		public void Test()
@@ -64,6 +67,41 @@ namespace Sollanor.CallaDex
 			get
 			{
 				return schedule;
+			}
+		}
+
+		/// <summary>
+		/// The steps as the profile saves them; a loaded profile's steps replace the constructor's.
+		/// </summary>
+		[XmlArrayItem(typeof(NavigateHtml)), XmlArrayItem(typeof(ExtractWebPageText)),
+		XmlArrayItem(typeof(TextRemoveRowsBeforeAndIncluding)), XmlArrayItem(typeof(TextRemoveRowsAfterAndIncluding)),
+		XmlArrayItem(typeof(SplitText)), XmlArrayItem(typeof(ShiftText)), XmlArrayItem(typeof(InfoletExtractor))]
+		public Function[] Steps
+		{
+			get
+			{
+				return functions.GetFunctions();
+			}
+			set
+			{
+				functions.Clear();
+				foreach (Function step in value)
+					functions.Add(step);
+			}
+		}
+
+		/// <summary>
+		/// The schedule's interval in seconds, as the profile saves it.
+		/// </summary>
+		public double ScheduleInterval
+		{
+			get
+			{
+				return schedule.Interval.TotalSeconds;
+			}
+			set
+			{
+				schedule.Interval = TimeSpan.FromSeconds(value);
 			}
 		}
 
