@@ -156,6 +156,7 @@ namespace Sollanor.CallaDex {
 					}
 				}
 			}
+			sb.Append(doc.body.innerText.Substring(pos));
 			return new Text(sb.ToString());
 		}
 

@@ -16,6 +16,16 @@ namespace Sollanor.CallaDex
 
 		public override void Run()
 		{
+			Explorer exp = (Explorer) Input;
+			foreach (IHTMLElement elem in exp.Document2.all)
+			{
+				if (elem is IHTMLInputElement && ((IHTMLInputElement) elem).name == InputName)
+				{
+					((IHTMLInputElement) elem).value = NewText;
+					Output = Input;
+					break;
+				}
+			}
 		}
 	}
 }

@@ -20,6 +20,9 @@ namespace Sollanor.CallaDex
 					IHTMLAnchorElement link = (IHTMLAnchorElement) elem;
 					if (elem.innerText == LinkText)
 					{
+						elem.click();
+						Output = Input;
+						break;
 					}
 				}
 			}

@@ -158,6 +158,7 @@ namespace Sollanor.CallaDex
 			if (!oldShadow.Visible && oldShadow.Parent != null)
 			{
 				IHTMLDOMNode node = (IHTMLDOMNode) newShadow.Element;
+				node.removeNode(true);
 				return;
 			}
 			if (newShadow.Children.Count != oldShadow.Children.Count)

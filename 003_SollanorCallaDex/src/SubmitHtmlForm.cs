@@ -44,6 +44,18 @@ namespace Sollanor.CallaDex
 
 		public override void Run()
 		{
+			// TestElement waits on the monitor for the submitted page, so the lock is held here.
+			lock(this)
+			{
+				Explorer exp = (Explorer) Input;
+				foreach (IHTMLElement elem in exp.Document2.all)
+				{
+					if (TestElement(elem))
+					{
+						break;
+					}
+				}
+			}
 		}
 
 		private void OnError()

@@ -17,5 +17,18 @@ namespace Sollanor.CallaDex
 		{
 		}
 
+		public override void Run()
+		{
+			IWebBrowser browser = (IWebBrowser) Input;
+			lock(this)
+			{
+				while (browser.Busy)
+				{
+					System.Threading.Monitor.Wait(this, 100);
+				}
+			}
+			Output = browser.Document as IHTMLDocument2;
+		}
+
 	}
 }

@@ -1,10 +1,12 @@
 /*
  * Stand-in for the Windows Forms wrapper of Internet Explorer's control (AxSHDocVw), which this
  * machine lacks. It loads pages through the SHDocVw stand-in and raises DocumentComplete or
- * NavigateError on the control's own thread, as the real control does.
+ * NavigateError on the thread that created the control, as the real control does; that thread
+ * must run a message loop.
  */
 using System;
 using System.ComponentModel;
+using System.Threading;
 using System.Windows.Forms;
 using mshtml;
 using SHDocVw;
@@ -45,15 +47,25 @@ namespace AxSHDocVw
 	{
 		private PageLoader loader = new PageLoader();
 		private AxHost.State ocxState;
+		private SynchronizationContext owner;
 
 		public event DWebBrowserEvents2_DocumentCompleteEventHandler DocumentComplete;
 		public event DWebBrowserEvents2_NavigateErrorEventHandler NavigateError;
 
-		private delegate void LoadedInvoker(string url, HTMLDocumentClass doc, int status);
+		/// <summary>One load result, handed to the control's thread.</summary>
+		private class LoadResult
+		{
+			public string Url;
+			public HTMLDocumentClass Doc;
+			public int Status;
+		}
 
 		public AxWebBrowser()
 		{
+			owner = SynchronizationContext.Current;
 			loader.Loaded += new PageLoader.LoadedHandler(this.OnLoaded);
+			// The control's window is made with it, so that other threads see where it lives.
+			CreateHandle();
 		}
 
 		public void BeginInit()
@@ -72,20 +84,23 @@ namespace AxSHDocVw
 
 		private void OnLoaded(string url, HTMLDocumentClass doc, int status)
 		{
-			if (!IsHandleCreated)
-				CreateControl();
-			BeginInvoke(new LoadedInvoker(this.RaiseLoaded), new object[] {url, doc, status});
+			LoadResult result = new LoadResult();
+			result.Url = url;
+			result.Doc = doc;
+			result.Status = status;
+			owner.Send(new SendOrPostCallback(this.RaiseLoaded), result);
 		}
 
-		private void RaiseLoaded(string url, HTMLDocumentClass doc, int status)
+		private void RaiseLoaded(object state)
 		{
-			if (doc != null)
+			LoadResult result = (LoadResult)state;
+			if (result.Doc != null)
 			{
 				if (DocumentComplete != null)
-					DocumentComplete(this, new DWebBrowserEvents2_DocumentCompleteEvent(this, url));
+					DocumentComplete(this, new DWebBrowserEvents2_DocumentCompleteEvent(this, result.Url));
 			}
 			else if (NavigateError != null)
-				NavigateError(this, new DWebBrowserEvents2_NavigateErrorEvent(this, url, status));
+				NavigateError(this, new DWebBrowserEvents2_NavigateErrorEvent(this, result.Url, result.Status));
 		}
 
 		public object Document
@@ -105,8 +120,6 @@ namespace AxSHDocVw
 
 		public void Navigate(string URL, ref object Flags, ref object TargetFrameName, ref object PostData, ref object Headers)
 		{
-			if (!IsHandleCreated)
-				CreateControl();
 			loader.Navigate(URL, PostData as string);
 		}
 

@@ -2,7 +2,8 @@
  * Stand-in for Internet Explorer's automation library (SHDocVw), which this machine lacks.
  * Navigate returns at once; a worker then loads the page over http from this machine (or a file),
  * builds the mshtml stand-in's page model and raises DocumentComplete, or NavigateError when the
- * load fails. A link click or form submit in the page loads the next page the same way.
+ * load fails. As in the real browser, each frame's DocumentComplete comes first, while the page is
+ * not yet complete. A link click or form submit in the page loads the next page the same way.
  */
 using System;
 using System.IO;
@@ -29,6 +30,7 @@ namespace SHDocVw
 	{
 		object Document { get; }
 		string LocationURL { get; }
+		bool Busy { get; }
 		void Navigate(string URL, ref object Flags, ref object TargetFrameName, ref object PostData, ref object Headers);
 		void GoBack();
 	}
@@ -51,7 +53,7 @@ namespace SHDocVw
 		public string LocationURL = "";
 		private System.Collections.ArrayList history = new System.Collections.ArrayList();
 
-		/// <summary>Raised on the loading thread: the address, and the page or null on an error.</summary>
+		/// <summary>Raised on the loading thread: the address, and the page or null on an error; frames first.</summary>
 		public delegate void LoadedHandler(string url, HTMLDocumentClass doc, int status);
 		public event LoadedHandler Loaded;
 
@@ -65,6 +67,7 @@ namespace SHDocVw
 		public void Navigate(string url, string postData)
 		{
 			url = Complete(url);
+			Busy = true;
 			ReadyState = tagREADYSTATE.READYSTATE_LOADING;
 			pendingUrl = url;
 			pendingPost = postData;
@@ -91,10 +94,42 @@ namespace SHDocVw
 			Load(pendingUrl, pendingPost);
 		}
 
+		/// <summary>From Navigate until the listeners have heard how it ended.</summary>
+		public bool Busy = false;
+
 		private void Load(string url, string postData)
 		{
+			int status;
+			string source = Fetch(url, postData, out status);
+			HTMLDocumentClass doc = null;
+			if (source != null)
+			{
+				doc = new HTMLDocumentClass(source, url);
+				ReadyState = tagREADYSTATE.READYSTATE_INTERACTIVE;
+				foreach (IHTMLElement frame in (IHTMLElementCollection)doc.all)
+				{
+					string src = frame is IHTMLFrameElement ? ((HTMLElement)frame).Source : null;
+					if (src == null)
+						continue;
+					string frameSource = Fetch(src, null, out status);
+					if (frameSource != null && Loaded != null)
+						Loaded(src, new HTMLDocumentClass(frameSource, src), 0);
+				}
+				doc.NavigateRequested += new HTMLNavigateHandler(this.Navigate);
+				Document = doc;
+				LocationURL = url;
+				history.Add(url);
+			}
+			ReadyState = tagREADYSTATE.READYSTATE_COMPLETE;
+			if (Loaded != null)
+				Loaded(url, doc, status);
+			Busy = false;
+		}
+
+		private static string Fetch(string url, string postData, out int status)
+		{
 			string source;
-			int status = 0;
+			status = 0;
 			try
 			{
 				if (url.StartsWith("http://") || url.StartsWith("https://"))
@@ -125,19 +160,7 @@ namespace SHDocVw
 				status = -1;
 				source = null;
 			}
-
-			HTMLDocumentClass doc = null;
-			if (source != null)
-			{
-				doc = new HTMLDocumentClass(source, url);
-				doc.NavigateRequested += new HTMLNavigateHandler(this.Navigate);
-				Document = doc;
-				LocationURL = url;
-				history.Add(url);
-			}
-			ReadyState = tagREADYSTATE.READYSTATE_COMPLETE;
-			if (Loaded != null)
-				Loaded(url, doc, status);
+			return source;
 		}
 	}
 
@@ -179,6 +202,11 @@ namespace SHDocVw
 		public string LocationURL
 		{
 			get { return loader.LocationURL; }
+		}
+
+		public bool Busy
+		{
+			get { return loader.Busy; }
 		}
 
 		public tagREADYSTATE ReadyState

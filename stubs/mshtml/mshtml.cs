@@ -309,18 +309,17 @@ namespace mshtml
 			{
 				StringBuilder sb = new StringBuilder();
 				AppendText(node, sb);
-				string[] lines = sb.ToString().Split('\n');
 				StringBuilder text = new StringBuilder();
-				foreach (string line in lines)
+				foreach (string line in sb.ToString().Split('\n'))
 				{
 					string trimmed = line.Trim();
-					if (trimmed.Length == 0 && (text.Length == 0 || text.ToString().EndsWith("\r\n\r\n")))
+					if (trimmed.Length == 0)
 						continue;
 					if (text.Length > 0)
 						text.Append("\r\n");
 					text.Append(trimmed);
 				}
-				return text.ToString().TrimEnd();
+				return text.ToString();
 			}
 			set
 			{
@@ -400,6 +399,12 @@ namespace mshtml
 					node.ParentNode.InsertBefore(child, node);
 			node.Remove();
 			return this;
+		}
+
+		/// <summary>The address that a frame loads, or null.</summary>
+		public string Source
+		{
+			get { return Attribute("src") == null ? null : doc.Resolve(Attribute("src")); }
 		}
 
 		/// <summary>The form that holds this element, or null.</summary>

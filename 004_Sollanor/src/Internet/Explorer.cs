@@ -236,7 +236,7 @@ namespace Sollanor.Internet
 		/// Re-reads the document on each access and caches it in doc2. When both browser objects
 		/// are set, the control's document replaces the InternetExplorer one.
 		/// </summary>
-		private IHTMLDocument2 Document2
+		public IHTMLDocument2 Document2
 		{
 			get
 			{
@@ -385,7 +385,8 @@ namespace Sollanor.Internet
 		private void NavigateThread()
 		{
 			startedEvent.Set();
-			Thread.CurrentThread.ApartmentState = ApartmentState.STA;
+			// A running pool thread keeps its apartment: the .NET Framework ignored a request to make
+			// it STA, and Mono refuses it, so none is made.
 			Navigate(this.url);
 		}
 
@@ -452,7 +453,7 @@ namespace Sollanor.Internet
 		{
 			get
 			{
-				if (this.ie2.InvokeRequired)
+				if (this.ie2!=null && this.ie2.InvokeRequired)
 				{
 					string innerText = (string)this.ie2.Invoke(new GetTextDelegate(this.GetInnerTextInvoker));
 					return innerText;
@@ -507,7 +508,7 @@ namespace Sollanor.Internet
 		{
 			get
 			{
-				if (this.ie2.InvokeRequired)
+				if (this.ie2!=null && this.ie2.InvokeRequired)
 				{
 					string innerHtml = (string)this.ie2.Invoke(new GetTextDelegate(this.GetInnerHtmlInvoker));
 					return innerHtml;
@@ -563,7 +564,7 @@ namespace Sollanor.Internet
 		/// </summary>
 		public AnchorCollection GetAnchors()
 		{
-			if (this.ie2.InvokeRequired)
+			if (this.ie2!=null && this.ie2.InvokeRequired)
 			{
 				AnchorCollection anchors = (AnchorCollection)this.ie2.Invoke(new GetAnchorsDelegate(this.GetAnchorsInvoker));
 				return anchors;
@@ -607,7 +608,7 @@ namespace Sollanor.Internet
 			{
 				if (this.ie!=null)
 				{
-					throw new Exception("NYI");
+					return (this.ie.ReadyState==tagREADYSTATE.READYSTATE_COMPLETE);
 				}
 
 				if (this.ie2.InvokeRequired)
@@ -638,7 +639,7 @@ namespace Sollanor.Internet
 
 		public void SetHtmlBody(string body)
 		{
-			if (this.ie2.InvokeRequired)
+			if (this.ie2!=null && this.ie2.InvokeRequired)
 			{
 				object[] args = new object[] {body};
 				// NavigateDelegate is reused because its string-to-void signature fits. Invoke
