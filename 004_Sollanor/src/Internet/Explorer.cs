@@ -143,12 +143,14 @@ namespace Sollanor.Internet
 			// Ignores the per-frame completions that arrive before the whole page is ready.
 			if (this.ie.ReadyState==tagREADYSTATE.READYSTATE_COMPLETE)
 			{
+				// Set first, as the control's handler does: a subscriber may start the next
+				// SynchronizedNavigate, which must not see this page's completion.
+				this.okEvent.Set();
+
 				if (this.DocumentComplete!=null)
 				{
 					DocumentComplete();
 				}
-				
-				this.okEvent.Set();
 			}
 		}
 
