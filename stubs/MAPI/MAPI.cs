@@ -143,7 +143,11 @@ public unsafe struct IMAPIFolder
 			string[] files = Directory.GetFiles(dir);
 			Array.Sort(files);
 			foreach (string file in files)
-				messages.Add(new MAPIMessage(file, sub == "new"));
+			{
+				// As in Maildir, a name that starts with a dot is no message.
+				if (!Path.GetFileName(file).StartsWith("."))
+					messages.Add(new MAPIMessage(file, sub == "new"));
+			}
 		}
 		return (MAPIMessage[])messages.ToArray(typeof(MAPIMessage));
 	}
