@@ -1,0 +1,108 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Drawing;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using PrileLin;
+using Sollanor.CallaDex;
+using Sollanor.WinForms;
+using Xunit;
+
+namespace Sollanor.Tests
+{
+	[Collection("Registry")]
+	public class ProgramTests
+	{
+		private delegate object Getter();
+
+		public ProgramTests()
+		{
+			Installer.Installer.Main(new string[0]);
+		}
+
+		private static Process Start(string profile, string store)
+		{
+			string dir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../005_PrileLin/bin/Debug/net48"));
+			ProcessStartInfo info = new ProcessStartInfo(Path.Combine(dir, "PrileLin"), "PrileLin.exe " + profile);
+			info.WorkingDirectory = dir;
+			info.UseShellExecute = false;
+			info.EnvironmentVariables["MAPI_MAILSTORE"] = store;
+			return Process.Start(info);
+		}
+
+		[Fact]
+		public void TheProgramTurnsTheNewsletterIntoInfoletsAndRunsOnce()
+		{
+			string sample = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../samples"));
+			string profile = Path.GetTempFileName();
+			File.Copy(Path.Combine(sample, "profile.xml"), profile, true);
+			Process first = Start(profile, Path.Combine(sample, "mailstore"));
+			try
+			{
+				Thread.Sleep(3000);
+				Process second = Start(profile, Path.Combine(sample, "mailstore"));
+				Assert.True(second.WaitForExit(10000));
+				Assert.False(first.HasExited);
+
+				for (int i = 0; i < 90 && File.ReadAllText(profile).IndexOf("<Infolet>") < 0; i++)
+					Thread.Sleep(1000);
+				Thread.Sleep(500);
+				Profile loaded = null;
+				Profile.Load(profile, ref loaded);
+				Assert.Equal(2, loaded.Infolets.Count);
+				Assert.Equal("Wing section found in Texas", loaded.Infolets[0].Title);
+			}
+			finally
+			{
+				first.Kill();
+				File.Delete(profile);
+			}
+		}
+
+		[Fact]
+		public void OneInstanceIsNoOther()
+		{
+			Assert.False(new InstanceControl(Process.GetCurrentProcess().ProcessName).IsAnyInstanceExist());
+			Assert.True(new InstanceControl("no-such-program").IsAnyInstanceExist());
+		}
+
+		[Fact]
+		public void TheAlertSlidesInAtTheCornerTheRegistryNames()
+		{
+			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Sollanor\Sollanor CallaDex", true);
+			key.SetValue("AlertLocation", (int)ViewRulesForm.InfoletPopupLocations.TopRight);
+			key.Close();
+
+			UiThread ui = UiThread.Shared;
+			InfoletPopupForm popup = (InfoletPopupForm)ui.Run(new Getter(delegate
+			{
+				InfoletPopupForm form = new InfoletPopupForm();
+				form.Show();
+				return form;
+			}));
+			Infolet infolet = new Infolet();
+			infolet.Title = "Wing found";
+			infolet.ShortText = "Near Fort Worth.";
+			infolet.Url = "http://news.localhost/wing";
+			popup.ShowInfolet(infolet);
+			Thread.Sleep(2000);
+
+			string shown = (string)ui.Run(new Getter(delegate
+			{
+				return popup.Left + "," + popup.Top + "," + popup.Height + " " + popup.Controls.Find("linkLabelTitleUrl", true)[0].Text +
+					" / " + popup.Controls.Find("labelShortText", true)[0].Text + " " + popup.Controls.Find("linkLabelTitleUrl", true)[0].Enabled;
+			}));
+			Rectangle area = Screen.PrimaryScreen.WorkingArea;
+			Assert.StartsWith((area.Width - popup.Width) + "," + area.Top + ",", shown);
+			Assert.EndsWith(" Wing found / Near Fort Worth. True", shown);
+			Assert.True(popup.Height > 60);
+
+			Thread.Sleep(5000);
+			Assert.False((bool)ui.Run(new Getter(delegate { return popup.Visible; })));
+			ui.Run(new MethodInvoker(popup.Close));
+			Installer.Installer.Main(new string[0]);
+		}
+	}
+}
