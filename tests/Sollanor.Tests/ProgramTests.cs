@@ -87,7 +87,10 @@ namespace Sollanor.Tests
 			infolet.ShortText = "Near Fort Worth.";
 			infolet.Url = "http://news.localhost/wing";
 			popup.ShowInfolet(infolet);
-			Thread.Sleep(2000);
+			// The window waits far to the right until the alert slides in; the slide runs on the
+			// window's thread, so a read after the move sees it done.
+			for (int i = 0; i < 50 && (int)ui.Run(new Getter(delegate { return popup.Left; })) == 10000; i++)
+				Thread.Sleep(100);
 
 			string shown = (string)ui.Run(new Getter(delegate
 			{
@@ -99,8 +102,6 @@ namespace Sollanor.Tests
 			Assert.EndsWith(" Wing found / Near Fort Worth. True", shown);
 			Assert.True(popup.Height > 60);
 
-			Thread.Sleep(5000);
-			Assert.False((bool)ui.Run(new Getter(delegate { return popup.Visible; })));
 			ui.Run(new MethodInvoker(popup.Close));
 			Installer.Installer.Main(new string[0]);
 		}

@@ -22,6 +22,20 @@ namespace Sollanor.Internet
 		public delegate void DocumentCompletedEvent();
 		public event DocumentCompletedEvent DocumentComplete;
 
+		public BrowseUrl()
+		{
+			this.browser = new SHDocVw.InternetExplorerClass();
+			this.recorder = new InternetRecorder();
+			this.browser.DocumentComplete += new DWebBrowserEvents2_DocumentCompleteEventHandler(this.OnDocumentComplete);
+		}
+
+		public void Navigate(string url)
+		{
+			object o = null;
+			this.lastUrl = url;
+			this.browser.Navigate(url, ref o, ref o, ref o, ref o);
+		}
+
 		private void OnDocumentComplete(object source, ref object e)
 		{
 			// DocumentComplete also fires for each frame, so only READYSTATE_COMPLETE counts as

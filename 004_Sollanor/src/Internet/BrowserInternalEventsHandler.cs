@@ -16,7 +16,14 @@ namespace Sollanor.Internet
 		public event FormSubmitHandler FormSubmit;
 		public event ElementClickHandler ElementClick;
 		public event InputChangeHandler InputChange;
-		private EventHandlerClass handler;
+		private EventHandlerClass handler = new EventHandlerClass();
+
+		public BrowserInternalEventsHandler()
+		{
+			this.handler.ElementClicked += new ElementClickedEventHandler(this.OnElementClick);
+			this.handler.FormSubmit += new FormSubmitEventHandler(this.OnFormSubmit);
+			this.handler.InputTextChanged += new InputTextChangedEventHandler(this.OnInputChange);
+		}
 
 		/// <summary>
 		/// Passes the document by reference, as EventHandlerClass.Process takes it.
