@@ -87,9 +87,8 @@ namespace Sollanor.Tests
 			infolet.ShortText = "Near Fort Worth.";
 			infolet.Url = "http://news.localhost/wing";
 			popup.ShowInfolet(infolet);
-			// The window waits far to the right until the alert slides in; the slide runs on the
-			// window's thread, so a read after the move sees it done.
-			for (int i = 0; i < 50 && (int)ui.Run(new Getter(delegate { return popup.Left; })) == 10000; i++)
+			// The window waits far to the right, then slides in from no height at its corner.
+			for (int i = 0; i < 50 && !(bool)ui.Run(new Getter(delegate { return popup.Left != 10000 && popup.Height > 60; })); i++)
 				Thread.Sleep(100);
 
 			string shown = (string)ui.Run(new Getter(delegate
