@@ -65,6 +65,7 @@ namespace Sollanor.CallaDex
 			// 
 			// panelPage
 			// 
+			this.panelPage.AutoScroll = true;
 			this.panelPage.Location = new System.Drawing.Point(8, 8);
 			this.panelPage.Name = "panelPage";
 			this.panelPage.Size = new System.Drawing.Size(292, 266);

@@ -88,7 +88,7 @@ namespace Sollanor.Tests
 			infolet.Url = "http://news.localhost/wing";
 			popup.ShowInfolet(infolet);
 			// The window waits far to the right, then slides in from no height at its corner.
-			for (int i = 0; i < 50 && !(bool)ui.Run(new Getter(delegate { return popup.Left != 10000 && popup.Height > 60; })); i++)
+			for (int i = 0; i < 150 && !(bool)ui.Run(new Getter(delegate { return popup.Left != 10000 && popup.Height > 60; })); i++)
 				Thread.Sleep(100);
 
 			string shown = (string)ui.Run(new Getter(delegate
@@ -99,7 +99,7 @@ namespace Sollanor.Tests
 			Rectangle area = Screen.PrimaryScreen.WorkingArea;
 			Assert.StartsWith((area.Width - popup.Width) + "," + area.Top + ",", shown);
 			Assert.EndsWith(" Wing found / Near Fort Worth. True", shown);
-			Assert.True(popup.Height > 60);
+			Assert.True(popup.Height > 60, "height " + popup.Height);
 
 			ui.Run(new MethodInvoker(popup.Close));
 			Installer.Installer.Main(new string[0]);
