@@ -311,6 +311,27 @@ namespace Sollanor.Tests
 			return n;
 		}
 
+		/// <summary>Whether a tree holds an element of another tree.</summary>
+		private static bool Shares(HTMLElementShadow tree, HTMLElementShadow from)
+		{
+			if (Holds(tree, from.Element) && from.Parent != null)
+				return true;
+			foreach (HTMLElementShadow child in from.Children)
+				if (Shares(tree, child))
+					return true;
+			return false;
+		}
+
+		private static bool Holds(HTMLElementShadow tree, IHTMLElement element)
+		{
+			if (tree.Element == element)
+				return true;
+			foreach (HTMLElementShadow child in tree.Children)
+				if (Holds(child, element))
+					return true;
+			return false;
+		}
+
 		[Fact]
 		public void MutateAndCrossover()
 		{
@@ -323,7 +344,7 @@ namespace Sollanor.Tests
 			HTMLElementShadow child1, child2;
 			HTMLElementShadowOperations.Crossover(news, other, out child1, out child2);
 			Assert.Equal(Count(news) + Count(other), Count(child1) + Count(child2));
-			Assert.NotEqual(news.ToString(), child1.ToString());
+			Assert.True(Shares(child1, other) && Shares(child2, news));
 			Assert.Equal(news.ToString(), new HTMLElementShadow(news).ToString());
 		}
 	}
