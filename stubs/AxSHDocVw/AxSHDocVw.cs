@@ -108,11 +108,6 @@ namespace AxSHDocVw
 			get { return loader.Document; }
 		}
 
-		public string LocationURL
-		{
-			get { return loader.LocationURL; }
-		}
-
 		public tagREADYSTATE ReadyState
 		{
 			get { return loader.ReadyState; }

@@ -29,7 +29,6 @@ namespace SHDocVw
 	public interface IWebBrowser
 	{
 		object Document { get; }
-		string LocationURL { get; }
 		bool Busy { get; }
 		void Navigate(string URL, ref object Flags, ref object TargetFrameName, ref object PostData, ref object Headers);
 		void GoBack();
@@ -50,7 +49,6 @@ namespace SHDocVw
 	{
 		public HTMLDocumentClass Document = null;
 		public tagREADYSTATE ReadyState = tagREADYSTATE.READYSTATE_UNINITIALIZED;
-		public string LocationURL = "";
 		private System.Collections.ArrayList history = new System.Collections.ArrayList();
 
 		/// <summary>Raised on the loading thread: the address, and the page or null on an error; frames first.</summary>
@@ -117,7 +115,6 @@ namespace SHDocVw
 				}
 				doc.NavigateRequested += new HTMLNavigateHandler(this.Navigate);
 				Document = doc;
-				LocationURL = url;
 				history.Add(url);
 			}
 			ReadyState = tagREADYSTATE.READYSTATE_COMPLETE;
@@ -197,11 +194,6 @@ namespace SHDocVw
 		public object Document
 		{
 			get { return loader.Document; }
-		}
-
-		public string LocationURL
-		{
-			get { return loader.LocationURL; }
 		}
 
 		public bool Busy

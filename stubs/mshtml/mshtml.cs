@@ -26,7 +26,6 @@ namespace mshtml
 
 	public interface IHTMLDocument3
 	{
-		IHTMLElement documentElement { get; }
 	}
 
 	public interface HTMLDocument : IHTMLDocument2, IHTMLDocument3
@@ -159,11 +158,6 @@ namespace mshtml
 		public IHTMLElement body
 		{
 			get { return Wrap(html.DocumentNode.SelectSingleNode("//body")); }
-		}
-
-		public IHTMLElement documentElement
-		{
-			get { return Wrap(html.DocumentNode.SelectSingleNode("//html")); }
 		}
 
 		public string url
