@@ -87,8 +87,10 @@ namespace Sollanor.Tests
 			infolet.ShortText = "Near Fort Worth.";
 			infolet.Url = "http://news.localhost/wing";
 			popup.ShowInfolet(infolet);
-			// The window waits far to the right, then slides in from no height at its corner.
-			for (int i = 0; i < 150 && !(bool)ui.Run(new Getter(delegate { return popup.Left != 10000 && popup.Height > 60; })); i++)
+			// The window waits far to the right, then slides in at its corner 80 pixels from no
+			// height, which Mono makes 2 (its smallest form); a failed native call hides it at 2,
+			// and HideDown starts at 81.
+			for (int i = 0; i < 150 && !(bool)ui.Run(new Getter(delegate { return popup.Left != 10000 && popup.Height == 82; })); i++)
 				Thread.Sleep(100);
 
 			string shown = (string)ui.Run(new Getter(delegate
@@ -97,9 +99,8 @@ namespace Sollanor.Tests
 					" / " + popup.Controls.Find("labelShortText", true)[0].Text + " " + popup.Controls.Find("linkLabelTitleUrl", true)[0].Enabled;
 			}));
 			Rectangle area = Screen.PrimaryScreen.WorkingArea;
-			Assert.StartsWith((area.Width - popup.Width) + "," + area.Top + ",", shown);
+			Assert.StartsWith((area.Width - popup.Width) + "," + area.Top + ",82 ", shown);
 			Assert.EndsWith(" Wing found / Near Fort Worth. True", shown);
-			Assert.True(popup.Height > 60, "height " + popup.Height);
 
 			ui.Run(new MethodInvoker(popup.Close));
 			Installer.Installer.Main(new string[0]);
