@@ -97,8 +97,9 @@ namespace PrileLin
 		}
 
 		/// <summary>
-		/// Keywords are matched case-insensitively as prefixes. Any other text gives None without
-		/// moving index, so the caller reads a term from that spot.
+		/// Keywords are matched case-insensitively as words of their own, followed by a space, a
+		/// parenthesis, a quote or the end. Any other text gives None without moving index, so the
+		/// caller reads a term from that spot.
 		/// </summary>
 		private static Tokens GetToken(string text, ref int index)
 		{
@@ -118,20 +119,20 @@ namespace PrileLin
 					index++;
 					return Tokens.Space;
 			}
-			string r = text.Substring(index).ToUpper();
-			if(r.StartsWith("NOT"))
+			string r = text.Substring(index).ToUpper() + " ";
+			if(r.StartsWith("NOT") && " ()\"".IndexOf(r[3]) != -1)
 			{
 				index = index + 3;
 				return Tokens.Not;
 			}
-			if(r.StartsWith("AND"))
+			if(r.StartsWith("AND") && " ()\"".IndexOf(r[3]) != -1)
 			{
 				index = index + 3;
 				return Tokens.And;
 			}
-			if(r.StartsWith("OR"))
+			if(r.StartsWith("OR") && " ()\"".IndexOf(r[2]) != -1)
 			{
-				index = index + 3;
+				index = index + 2;
 				return Tokens.Or;
 			}
 			return Tokens.None;

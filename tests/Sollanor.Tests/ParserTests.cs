@@ -24,6 +24,8 @@ namespace Sollanor.Tests
 			Assert.Equal("(" + Field + "%wing%') OR " + Field + "%moon%'))", Where("wing OR moon"));
 			Assert.Equal("(NOT " + Field + "%moon%'))", Where("NOT moon"));
 			Assert.Equal("((" + Field + "%a%') OR " + Field + "%b%')) AND " + Field + "%c%'))", Where("(a OR b) AND c"));
+			Assert.Equal("((" + Field + "%orange%') AND " + Field + "%android%')) OR " + Field + "%nothing%'))", Where("orange AND android OR nothing"));
+			Assert.Equal("(" + Field + "%comet%') OR " + Field + "%steel prices%'))", Where("comet OR\"steel prices\""));
 		}
 
 		[Fact]
