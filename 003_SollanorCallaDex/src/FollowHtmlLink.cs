@@ -18,7 +18,7 @@ namespace Sollanor.CallaDex
 				if (elem is IHTMLAnchorElement)
 				{
 					IHTMLAnchorElement link = (IHTMLAnchorElement) elem;
-					if (elem.innerText == LinkText)
+					if (elem.innerText == LinkText || link.href == LinkText)
 					{
 						elem.click();
 						Output = Input;

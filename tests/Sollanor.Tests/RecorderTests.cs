@@ -75,6 +75,16 @@ namespace Sollanor.Tests
 			Assert.Equal("comet", fill.NewText);
 			Assert.Equal(server.Root + "other", ((FollowHtmlLink)recorder.Functions[1]).LinkText);
 			Assert.Equal("search", ((SubmitHtmlForm)recorder.Functions[2]).FormName);
+
+			// Run on the page where the click happened, the recorded link step follows that link.
+			for (int i = 0; i < 100 && ie.Busy; i++)
+				Thread.Sleep(100);
+			Assert.True(new Explorer(ie).SynchronizedNavigate(server.Root + "echo"));
+			recorder.Functions[1].Input = doc;
+			recorder.Functions[1].Run();
+			for (int i = 0; i < 100 && ((IHTMLDocument2)ie.Document).url != server.Root + "other"; i++)
+				Thread.Sleep(100);
+			Assert.Equal(server.Root + "other", ((IHTMLDocument2)ie.Document).url);
 		}
 	}
 }
