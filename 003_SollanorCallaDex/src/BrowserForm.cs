@@ -94,6 +94,12 @@ namespace Sollanor.CallaDex
 		{
 			fn.URL = textBoxUrl.Text;
 			fn.Output = null;
+			// A load that fails stops at this step, so the later steps drop the page loaded before.
+			for (Function step = fn.Next; step != null; step = step.Next)
+			{
+				step.Input = null;
+				step.Output = null;
+			}
 			buttonLoad.Enabled = false;
 			richTextBoxResult.Text = "Loading...";
 			new Thread(new ThreadStart(this.LoadThread)).Start();

@@ -28,6 +28,9 @@ namespace Sollanor.CallaDex
 		public void AddForm(Form form)
 		{
 			form.TopLevel = false;
+			// The wizard scales its pages with the rest of its controls; a page that scaled itself
+			// as well would not fit the panel.
+			form.AutoScale = false;
 			form.Visible = false;
 			form.Location = new Point(0, 0);
 			panelPage.Controls.Add(form);
@@ -65,7 +68,6 @@ namespace Sollanor.CallaDex
 			// 
 			// panelPage
 			// 
-			this.panelPage.AutoScroll = true;
 			this.panelPage.Location = new System.Drawing.Point(8, 8);
 			this.panelPage.Name = "panelPage";
 			this.panelPage.Size = new System.Drawing.Size(292, 266);
@@ -107,9 +109,18 @@ namespace Sollanor.CallaDex
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.Name = "WizardForm";
 			this.Text = "Wizard";
+			this.Load += new System.EventHandler(this.WizardForm_Load);
 			this.ResumeLayout(false);
 		}
 		#endregion
+
+		private void WizardForm_Load(object sender, System.EventArgs e)
+		{
+			// Mono's ShowDialog disables every open form before the wizard loads, the page shown
+			// in the wizard among them.
+			if (current != -1)
+				((Form)forms[current]).Enabled = true;
+		}
 
 		private void buttonBack_Click(object sender, System.EventArgs e)
 		{

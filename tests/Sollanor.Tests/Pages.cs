@@ -122,5 +122,11 @@ namespace Sollanor.Tests
 		{
 			return control.Invoke(code);
 		}
+
+		/// <summary>Starts the code there without waiting for it, as a modal dialog needs.</summary>
+		public void Post(Delegate code)
+		{
+			control.BeginInvoke(code);
+		}
 	}
 }

@@ -83,14 +83,26 @@ namespace Sollanor.Tests
 			return (string)ui.Run(new Getter(delegate { return Find(wizard, control).Text; }));
 		}
 
+		/// <summary>As a user types: into a box that takes input.</summary>
 		private void Type(UiThread ui, Form wizard, string control, string text)
 		{
+			Assert.True((bool)ui.Run(new Getter(delegate { return Find(wizard, control).Enabled; })), control + " takes no input");
 			ui.Run(new MethodInvoker(delegate { Find(wizard, control).Text = text; }));
 		}
 
 		private void Click(UiThread ui, Form wizard, string button)
 		{
 			ui.Run(new MethodInvoker(delegate { ((Button)Find(wizard, button)).PerformClick(); }));
+		}
+
+		/// <summary>Loads the address on the first page and gives the preview of the page.</summary>
+		private string Load(UiThread ui, Form wizard, string url)
+		{
+			Type(ui, wizard, "textBoxUrl", url);
+			Click(ui, wizard, "buttonLoad");
+			for (int i = 0; i < 100 && Preview(ui, wizard, "richTextBoxResult").StartsWith("Loading"); i++)
+				Thread.Sleep(100);
+			return Preview(ui, wizard, "richTextBoxResult");
 		}
 
 		[Fact]
@@ -102,19 +114,23 @@ namespace Sollanor.Tests
 			{
 				WizardForm w = new WizardForm();
 				web.CreateUI(w);
-				w.Show();
 				return w;
 			}));
+			// As the example opens it.
+			ui.Post(new MethodInvoker(delegate { wizard.ShowDialog(); }));
 
-			Type(ui, wizard, "textBoxUrl", server.Root + "dated");
-			Click(ui, wizard, "buttonLoad");
-			for (int i = 0; i < 100 && Preview(ui, wizard, "richTextBoxResult").StartsWith("Loading"); i++)
-				Thread.Sleep(100);
-			Assert.StartsWith("Site\r\nLatest news\r\n12/01/2003 Wing found", Preview(ui, wizard, "richTextBoxResult"));
+			Assert.StartsWith("Site\r\nLatest news\r\n12/01/2003 Wing found", Load(ui, wizard, server.Root + "dated"));
+			Assert.Equal("ERROR", Load(ui, wizard, server.Root + "missing"));
 
+			// After a failed load the next page has no page to preview.
 			Click(ui, wizard, "buttonNext");
 			Type(ui, wizard, "textBoxRemoveBefore", "Latest news");
 			Form page = (Form)ui.Run(new Getter(delegate { return Find(wizard, "StartForm"); }));
+			Assert.True((bool)ui.Run(new Getter(delegate { return page.Width <= page.Parent.ClientSize.Width; })), "the page is wider than the wizard");
+			Assert.Equal("ERROR", Preview(ui, page, "richTextBoxResult"));
+			Click(ui, wizard, "buttonBack");
+			Load(ui, wizard, server.Root + "dated");
+			Click(ui, wizard, "buttonNext");
 			Assert.StartsWith("12/01/2003 Wing found\n", Preview(ui, page, "richTextBoxResult"));
 
 			Click(ui, wizard, "buttonNext");
