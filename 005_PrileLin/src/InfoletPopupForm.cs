@@ -537,6 +537,9 @@ namespace PrileLin
 				ShowWindow(this.Handle, SW_SHOWNOACTIVATE); 
 				SetWindowPos(this.Handle, HWND_TOPMOST, this.Left, this.Top, 
 					this.Width, 0, SWP_NOACTIVATE); 
+				// On Windows, ShowWindow's WM_SHOWWINDOW marks the form visible again after HideDown's
+				// Hide; elsewhere Windows Forms must be told, or it neither sizes nor paints the form.
+				Visible=true;
 
 				if (PlaySounds)
 				{

@@ -82,6 +82,10 @@ namespace Sollanor.Tests
 				form.Show();
 				return form;
 			}));
+			Infolet first = new Infolet();
+			first.Title = "Talks resume";
+			first.ShortText = "In Geneva.";
+			popup.ShowInfolet(first);
 			Infolet infolet = new Infolet();
 			infolet.Title = "Wing found";
 			infolet.ShortText = "Near Fort Worth.";
@@ -89,17 +93,18 @@ namespace Sollanor.Tests
 			popup.ShowInfolet(infolet);
 			// The window waits far to the right, then slides in at its corner 80 pixels from no
 			// height, which Mono makes 2 (its smallest form); a failed native call hides it at 2,
-			// and HideDown starts at 81.
-			for (int i = 0; i < 150 && !(bool)ui.Run(new Getter(delegate { return popup.Left != 10000 && popup.Height == 82; })); i++)
+			// and HideDown starts at 81. The second alert follows the first's five seconds.
+			for (int i = 0; i < 250 && !(bool)ui.Run(new Getter(delegate { return popup.Left != 10000 && popup.Height == 82 &&
+				popup.Controls.Find("linkLabelTitleUrl", true)[0].Text == "Wing found"; })); i++)
 				Thread.Sleep(100);
 
 			string shown = (string)ui.Run(new Getter(delegate
 			{
-				return popup.Left + "," + popup.Top + "," + popup.Height + " " + popup.Controls.Find("linkLabelTitleUrl", true)[0].Text +
+				return popup.Visible + " " + popup.Left + "," + popup.Top + "," + popup.Height + " " + popup.Controls.Find("linkLabelTitleUrl", true)[0].Text +
 					" / " + popup.Controls.Find("labelShortText", true)[0].Text + " " + popup.Controls.Find("linkLabelTitleUrl", true)[0].Enabled;
 			}));
 			Rectangle area = Screen.PrimaryScreen.WorkingArea;
-			Assert.StartsWith((area.Width - popup.Width) + "," + area.Top + ",82 ", shown);
+			Assert.StartsWith("True " + (area.Width - popup.Width) + "," + area.Top + ",82 ", shown);
 			Assert.EndsWith(" Wing found / Near Fort Worth. True", shown);
 
 			ui.Run(new MethodInvoker(popup.Close));
