@@ -2,7 +2,8 @@
  * Previews a split step. The constructor copies the step's SplitTag into the pattern box, and
  * every edit of that box writes SplitTag back and calls UpdateResult. UpdateResult runs the step
  * with RunNext and lists each resulting section under a dashed separator. The preview is also
- * rebuilt whenever the panel becomes visible.
+ * rebuilt whenever the panel becomes visible. The trim box is joined to TrimSubSections
+ * the same way.
  */
 using System;
 using System.Drawing;
@@ -49,6 +50,7 @@ namespace Sollanor.CallaDex
 			fn = func;
 			this.textBoxContaining.Text = fn.SplitTag;
 			this.comboBoxSplitAt.Text = fn.SplitTag;
+			this.checkBoxTrimSections.Checked = fn.TrimSubSections;
 		}
 
         /// <summary>
@@ -138,6 +140,7 @@ namespace Sollanor.CallaDex
 			this.checkBoxTrimSections.Size = new System.Drawing.Size(224, 24);
 			this.checkBoxTrimSections.TabIndex = 4;
 			this.checkBoxTrimSections.Text = "Trim sections";
+			this.checkBoxTrimSections.CheckedChanged += new System.EventHandler(this.checkBoxTrimSections_CheckedChanged);
 			// 
 			// radioButtonSplit1
 			// 
@@ -217,6 +220,12 @@ namespace Sollanor.CallaDex
 		private void textBoxContaining_TextChanged(object sender, System.EventArgs e)
 		{
 			fn.SplitTag = textBoxContaining.Text;
+			UpdateResult();
+		}
+
+		private void checkBoxTrimSections_CheckedChanged(object sender, System.EventArgs e)
+		{
+			fn.TrimSubSections = checkBoxTrimSections.Checked;
 			UpdateResult();
 		}
 

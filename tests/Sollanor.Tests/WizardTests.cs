@@ -146,6 +146,12 @@ namespace Sollanor.Tests
 			Type(ui, page, "comboBoxSplitAt", @"^\d+/\d+/\d+");
 			Assert.Equal("12/01/2003 Wing found\nSearchers found a wing.\n------\n12/02/2003 Talks resume\nThe talks resumed.\n------\n",
 				Preview(ui, page, "richTextBoxResult"));
+			// The trim box shows the step's setting, and a click hands it on.
+			CheckBox trim = (CheckBox)Find(page, "checkBoxTrimSections");
+			SplitText split = (SplitText)web.Steps[4];
+			Assert.True((bool)ui.Run(new Getter(delegate { return trim.Checked; })));
+			ui.Run(new MethodInvoker(delegate { trim.Checked = false; }));
+			Assert.False(split.TrimSubSections);
 
 			Click(ui, wizard, "buttonNext");
 			Type(ui, wizard, "textBoxExpression", @"(?<date>\d+/\d+/\d+) (?<title>[^\n]*)\n(?<contents>[^\n]*)");
