@@ -102,9 +102,10 @@ namespace Sollanor.Messaging
 		}
 
 		/// <summary>
-		/// What the garbage collector would run: a cleanup that is not an explicit Dispose.
+		/// What the garbage collector runs for a MapiX that was never disposed: a cleanup that is
+		/// not an explicit Dispose.
 		/// </summary>
-		public void Finalize()
+		~MapiX()
 		{
 			Dispose(false);
 		}

@@ -79,9 +79,9 @@ namespace Sollanor.Messaging
             // from executing a second time.
             System.GC.SuppressFinalize(this);
 
-            // Runs the finalizer directly, and the suppression above keeps the GC from running it
-            // again later.
-            Finalize();
+            // Runs the finalizer's cleanup directly (C# lets no code call a finalizer), and the
+            // suppression above keeps the GC from running it again later.
+            Dispose(false);
         }
 
     }
