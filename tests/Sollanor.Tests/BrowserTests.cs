@@ -89,6 +89,10 @@ namespace Sollanor.Tests
 				Assert.Same(ax, browser);
 				Assert.False(exp.SynchronizedNavigate("localhost:1/nothing"));
 				Assert.Throws<Exception>(delegate { InternetExplorer ie; exp.GetBrowser(out ie); });
+
+				// From the control's own thread too.
+				Assert.True((bool)ui.Run(new CreateInvoker(delegate { return exp.SynchronizedNavigate(server.Root + "other"); })));
+				Assert.Contains("The other page", exp.InnerText);
 			}
 		}
 
@@ -127,6 +131,14 @@ namespace Sollanor.Tests
 				Assert.True(done.WaitOne(10000));
 				Assert.Equal(1, failed);
 				Assert.Equal(1, completed);
+
+				// An address with another scheme than http.
+				string file = System.IO.Path.GetTempFileName();
+				System.IO.File.WriteAllText(file, server.Page("File", "<p>From a file</p>"));
+				browser.Navigate(new Uri(file).AbsoluteUri);
+				Assert.True(done.WaitOne(10000));
+				System.IO.File.Delete(file);
+				Assert.Equal(2, completed);
 			}
 		}
 

@@ -1,7 +1,8 @@
 /*
  * Drives an embedded WebBrowser control, or an InternetExplorer object when one is held.
  * SynchronizedNavigate starts Navigate on a pool thread and blocks on okEvent or errEvent, which
- * the completion and error handlers set. Page reads and writes go through the Document properties.
+ * the completion and error handlers set; on the control's own thread it lets its messages through
+ * while it waits. Page reads and writes go through the Document properties.
  * They are marshalled to the control's thread with Invoke when the caller is elsewhere; several
  * other members throw instead.
  */
@@ -95,7 +96,8 @@ namespace Sollanor.Internet
 			{
 				get
 				{
-					return true;
+					// It takes no lock of its own.
+					return false;
 				}
 			}
 
@@ -203,8 +205,8 @@ namespace Sollanor.Internet
 				// ready.
 				if (this.ie2.ReadyState==tagREADYSTATE.READYSTATE_COMPLETE)
 				{
-					this.okEvent.Set();
 					url = (string)e.uRL;
+					this.okEvent.Set();
 
 					if (this.DocumentComplete!=null)
 					{
@@ -389,7 +391,15 @@ namespace Sollanor.Internet
 			startedEvent.Set();
 			// A running pool thread keeps its apartment: the .NET Framework ignored a request to make
 			// it STA, and Mono refuses it, so none is made.
-			Navigate(this.url);
+			try
+			{
+				Navigate(this.url);
+			}
+			catch (Exception)
+			{
+				// A navigation that cannot start fails at once instead of at the timeout.
+				errEvent.Set();
+			}
 		}
 
 		private class NavigateEventArgs : EventArgs
@@ -422,8 +432,22 @@ namespace Sollanor.Internet
 				startedEvent.WaitOne();
 				// Waits up to 120000 ms, which is two minutes. WaitAny gives 0 for okEvent, 1 for
 				// errEvent and WaitHandle.WaitTimeout on expiry. Only 0 yields true, so a timeout
-				// reads as an error.
-				result = WaitHandle.WaitAny(new WaitHandle[]{okEvent, errEvent}, 120000, true);
+				// reads as an error. On the control's own thread the navigation and its events come
+				// as this thread's messages, so they are let through while it waits.
+				if (this.ie2!=null && !this.ie2.InvokeRequired)
+				{
+					DateTime end = DateTime.Now.AddMilliseconds(120000);
+					do
+					{
+						Application.DoEvents();
+						result = WaitHandle.WaitAny(new WaitHandle[]{okEvent, errEvent}, 50, true);
+					}
+					while (result==WaitHandle.WaitTimeout && DateTime.Now<end);
+				}
+				else
+				{
+					result = WaitHandle.WaitAny(new WaitHandle[]{okEvent, errEvent}, 120000, true);
+				}
 
 				switch (result) 
 				{

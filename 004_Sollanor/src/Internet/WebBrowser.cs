@@ -21,8 +21,8 @@ namespace Sollanor.Internet
 		private AxSHDocVw.AxWebBrowser axWebBrowser1;
 		private WebControlVB6.EventHandlerClass eventHandler;
 		/// <summary>
-		/// The target with a scheme prefix added, used to pick out events for the requested page
-		/// from those for frames.
+		/// The target, with an http scheme added when it has none, used to pick out events for the
+		/// requested page from those for frames.
 		/// </summary>
 		private string finalUrl;
 		/// <summary>
@@ -89,7 +89,8 @@ namespace Sollanor.Internet
 				throw new Exception("Navigate can not be called while already navigating. Use events to trap either document complete or navigate error.");
 			}
 
-			if (!url.StartsWith("http://") && !url.StartsWith("https://"))
+			// Only an address without a scheme gets one.
+			if (url.IndexOf("://") == -1)
 			{
 				this.finalUrl = "http://" + url;
 			}
