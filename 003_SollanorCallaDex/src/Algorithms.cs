@@ -120,7 +120,7 @@ namespace Sollanor.CallaDex {
 		}
 
 		static double Search(string keyword, string text) {
-			if (text.ToUpper().IndexOf(keyword.ToUpper()) >= 0)
+			if (text != null && text.ToUpper().IndexOf(keyword.ToUpper()) >= 0)
 				return 1;
 			return 0;
 		}

@@ -34,6 +34,8 @@ namespace Sollanor.CallaDex
 		public override void OnStart()
 		{
 			thread = new Thread(new ThreadStart(TimerThread));
+			// Polling never keeps the program from ending.
+			thread.IsBackground = true;
 			thread.Start();
 		}
 
@@ -52,12 +54,18 @@ namespace Sollanor.CallaDex
 			mapi.Logon();
 			DateTime now = DateTime.Now;
 
-			foreach (EmailMessage em in mapi.GetEmailMessages(0))
+			try
 			{
-				if (em.Unread && NewEmailFound != null)
-					NewEmailFound(em);
+				foreach (EmailMessage em in mapi.GetEmailMessages(0))
+				{
+					if (em.Unread && NewEmailFound != null)
+						NewEmailFound(em);
+				}
 			}
-			mapi.Logoff();
+			finally
+			{
+				mapi.Logoff();
+			}
 		}
 
 		private void TimerThread()

@@ -110,11 +110,11 @@ namespace Sollanor.CallaDex {
 		}
 
 		/// <summary>
-		/// Return whether the collection is synchronized.
+		/// Return whether the collection is synchronized: it takes no lock of its own.
 		/// </summary>
 		public bool IsSynchronized {
 			get {
-				return true;
+				return false;
 			}
 		}
 

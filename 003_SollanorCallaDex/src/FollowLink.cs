@@ -1,6 +1,6 @@
 /*
- * Navigates the embedded browser to the link whose visible text exactly equals the stored text,
- * then raises Acted once the browser reports that the new page has loaded.
+ * Navigates the embedded browser to the first link whose visible text exactly equals the stored
+ * text, then raises Acted once the browser reports that the new page has loaded.
  */
 using System.Windows.Forms;
 using mshtml;
@@ -29,8 +29,8 @@ namespace Sollanor.CallaDex
 			HTMLDocument doc = (HTMLDocument)browser.Document;
 			IHTMLElement el;
 			IHTMLAnchorElement anchor;
-			// Every element in the current document is checked, and only anchors whose innerText
-			// equals m_linkText exactly are followed, so case and whitespace must match.
+			// The elements of the current document are checked in order, and the first anchor whose
+			// innerText equals m_linkText exactly is followed, so case and whitespace must match.
 			foreach (object obj in doc.all)
 			{
 				el = (IHTMLElement)obj;
@@ -43,6 +43,7 @@ namespace Sollanor.CallaDex
 						// cannot be missed; NavigateOk removes it again.
 						browser.DocumentComplete += new WebBrowser.WebBrowserEventHandler(this.NavigateOk);
 						browser.Navigate(anchor.href);
+						break;
 					}
 				}
 			}

@@ -65,7 +65,8 @@ namespace Sollanor.CallaDex {
 		}
 
 		/// <summary>
-		/// Run this function and pass its output on to the next one.
+		/// Run this function and pass its output on to the next one. A function that fails is
+		/// left with no output, so the caller sees that the chain stopped there.
 		/// </summary>
 		public void RunNext() {
 			try {
@@ -76,6 +77,7 @@ namespace Sollanor.CallaDex {
 				}
 			}
 			catch (Exception) {
+				Output = null;
 			}
 		}
 	}
@@ -102,9 +104,9 @@ namespace Sollanor.CallaDex {
 				InputType = function.InputType;
 			}
 			else {
-				OutputType = function.OutputType;
 				((Function)col[col.Count - 1]).Next = function;
 			}
+			OutputType = function.OutputType;
 			col.Add(function);
 		}
 
@@ -124,6 +126,10 @@ namespace Sollanor.CallaDex {
 				else
 					OutputType = null;
 			}
+			// The function before the removed one now leads to the one after it.
+			int index = col.IndexOf(function);
+			if (index > 0)
+				this[index - 1].Next = index + 1 < Count ? this[index + 1] : null;
 			col.Remove(function);
 		}
 
@@ -170,11 +176,11 @@ namespace Sollanor.CallaDex {
 		}
 
 		/// <summary>
-		/// Return whether the collection is synchronized.
+		/// Return whether the collection is synchronized: it takes no lock of its own.
 		/// </summary>
 		public bool IsSynchronized {
 			get {
-				return true;
+				return false;
 			}
 		}
 

@@ -163,7 +163,7 @@ namespace Sollanor.CallaDex
 			}
 			if (newShadow.Children.Count != oldShadow.Children.Count)
 				System.Windows.Forms.MessageBox.Show("Error");
-			for (int i=0; i<oldShadow.Children.Count; i++)
+			for (int i=0; i<oldShadow.Children.Count && i<newShadow.Children.Count; i++)
 			{
 				BuildHTMLDocument(newShadow.Children[i], oldShadow.Children[i]);
 			}
@@ -178,13 +178,13 @@ namespace Sollanor.CallaDex
 			}
 			string str = tab;
 			if (Element != null)
-				str = Element.tagName;
+				str += Element.tagName;
 			else
-				str = "### - ###";
+				str += "### - ###";
 			str = str + " [ visible = " + (Visible ? "1" : "0") + ", hidden = " + (Hidden ? "1" : "0") + "]";
 			foreach (HTMLElementShadow child in Children)
 			{
-				str += "\n" + tab + child.ToString(depth+1);
+				str += "\n" + child.ToString(depth+1);
 			}
 			return str;
 		}

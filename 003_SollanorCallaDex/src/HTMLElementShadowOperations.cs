@@ -14,6 +14,9 @@ namespace Sollanor.CallaDex
 		public static void Mutate(HTMLElementShadow s)
 		{
 			ArrayList candidates = GetMutationCandidates(s);
+			// A page without visible tables, rows or frames has nothing to mutate.
+			if (candidates.Count == 0)
+				return;
 			HTMLElementShadow rndChild = (HTMLElementShadow) candidates[rand.Next(candidates.Count)];
 			rndChild.Visible = !rndChild.Visible;
 		}

@@ -11,9 +11,9 @@ namespace Sollanor.CallaDex
 		public static bool IsHtml(string document)
 		{
 			document = document.ToUpper();
-			if ( document.IndexOf("<HTML>") != -1 && document.IndexOf("</HTML>") != -1 &&
+			if ( document.IndexOf("<HTML") != -1 && document.IndexOf("</HTML>") != -1 &&
 				document.IndexOf("<BODY") != -1 && document.IndexOf("</BODY>") != -1 && 
-				document.IndexOf("<HEAD>") != -1 && document.IndexOf("</HEAD>") != -1)
+				document.IndexOf("<HEAD") != -1 && document.IndexOf("</HEAD>") != -1)
 				return true;
 			return false;
 		}

@@ -79,6 +79,9 @@ namespace Sollanor.CallaDex
 				exp.DocumentComplete -= new Sollanor.Internet.Explorer.ExplorerEventHandler(OnDocumentComplete);
 				exp.NavigateError -= new Sollanor.Internet.Explorer.ExplorerEventHandler(OnNavigateError);
 
+				// No page, so no output
+				Output = null;
+
 				// Pulse waiting thread
 				Monitor.Pulse(this);
 			}

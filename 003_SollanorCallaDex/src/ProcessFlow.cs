@@ -13,7 +13,7 @@ namespace Sollanor.CallaDex {
 		public void Add(Filter process) {
 			if (flow.Count > 0) {
 				// Check validity of connection if possible.
-				if (process.InputType != null && this[flow.Count - 1].Output != null &&
+				if (process.InputType != null && this[flow.Count - 1].OutputType != null &&
 					this[flow.Count - 1].OutputType != process.InputType) {
 					throw new Exception("Unable to connect.");
 				}

@@ -63,10 +63,14 @@ namespace Sollanor.CallaDex
 		{
 			XmlSerializer serializer = new XmlSerializer(typeof(Profile));
 			TextWriter textWriter = new StreamWriter(filename);
-
-			serializer.Serialize(textWriter, this);
-
-			textWriter.Close();
+			try
+			{
+				serializer.Serialize(textWriter, this);
+			}
+			finally
+			{
+				textWriter.Close();
+			}
 		}
 
 		/// <summary>
@@ -76,10 +80,14 @@ namespace Sollanor.CallaDex
 		{
 			XmlSerializer serializer = new XmlSerializer(typeof(Profile));
 			TextWriter textWriter = new StreamWriter(filename);
-
-			serializer.Serialize(textWriter, profile);
-
-			textWriter.Close();
+			try
+			{
+				serializer.Serialize(textWriter, profile);
+			}
+			finally
+			{
+				textWriter.Close();
+			}
 		}
 
 		/// <summary>
@@ -91,10 +99,14 @@ namespace Sollanor.CallaDex
 			XmlSerializer serializer = new XmlSerializer(typeof(Profile));
 			// FileMode.Open requires the file to exist already.
 			FileStream fileStream = new FileStream(filename, FileMode.Open);
-
-			profile = (Profile)serializer.Deserialize(fileStream);
-
-			fileStream.Close();
+			try
+			{
+				profile = (Profile)serializer.Deserialize(fileStream);
+			}
+			finally
+			{
+				fileStream.Close();
+			}
 		}
 
 	}

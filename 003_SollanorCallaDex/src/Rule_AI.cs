@@ -96,22 +96,33 @@ namespace Sollanor.CallaDex
 			// enumerates and rebuilds the list through the int indexer type and Add(Rule).
 			XmlSerializer xmlser = new XmlSerializer(typeof(RuleCollection));
 			FileStream fileStream = new FileStream(filename, FileMode.Open, FileAccess.Read);
-			RuleCollection cols = (RuleCollection)xmlser.Deserialize(fileStream);
+			try
+			{
+				RuleCollection cols = (RuleCollection)xmlser.Deserialize(fileStream);
 
-			// The deserialized collection only carries the data, and this instance ends up holding
-			// the same Rule objects.
-			foreach (Rule rule in cols)
-				Add(rule);
-
-			fileStream.Close();
+				// The deserialized collection only carries the data, and this instance ends up
+				// holding the same Rule objects.
+				foreach (Rule rule in cols)
+					Add(rule);
+			}
+			finally
+			{
+				fileStream.Close();
+			}
 		}
 
 		public void Save(string filename)
 		{
 			XmlSerializer xmlser = new XmlSerializer(typeof(RuleCollection));
 			TextWriter textWriter = new StreamWriter(filename);
-			xmlser.Serialize(textWriter, this);
-			textWriter.Close();
+			try
+			{
+				xmlser.Serialize(textWriter, this);
+			}
+			finally
+			{
+				textWriter.Close();
+			}
 		}
 
 		/// <summary>
@@ -169,8 +180,9 @@ namespace Sollanor.CallaDex
 		}
 		public bool IsSynchronized
 		{
-			// Callers that lock on SyncRoot lock on this collection instance itself.
-			get{return true;}
+			// It takes no lock of its own; callers that lock on SyncRoot lock on this collection
+			// instance itself.
+			get{return false;}
 		}
 
 		public object SyncRoot

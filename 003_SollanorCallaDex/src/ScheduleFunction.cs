@@ -31,6 +31,7 @@ namespace Sollanor.CallaDex
 					thread.Abort();
 					thread = null;
 					thread = new Thread(new ThreadStart(TimerThread));
+					thread.IsBackground = true;
 					thread.Start();
 				}
 			}
@@ -53,6 +54,7 @@ namespace Sollanor.CallaDex
 						thread = null;
 					}
 					thread = new Thread(new ThreadStart(TimerThread));
+					thread.IsBackground = true;
 					thread.Start();
 				}
 				else

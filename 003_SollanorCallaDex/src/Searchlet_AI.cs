@@ -119,7 +119,7 @@ namespace Sollanor.CallaDex
 		public bool IsSynchronized
 		{
 			// Passes through the ArrayList's own settings, whereas SearchletCollection reports
-			// true and returns itself.
+			// false and returns itself.
 			get{return m_collection.IsSynchronized;}
 		}
 		public object SyncRoot
@@ -202,7 +202,7 @@ namespace Sollanor.CallaDex
 		}
 		public bool IsSynchronized
 		{
-			get{return true;}
+			get{return false;}
 		}
 
 		public object SyncRoot

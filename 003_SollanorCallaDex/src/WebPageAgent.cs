@@ -54,13 +54,13 @@ namespace Sollanor.CallaDex
 		{
 			if (oldSource!=null)
 			{
-				if (!browser.Document.body.innerHTML.Equals(oldSource))
+				if (!browser.Document.body.innerHTML.Equals(oldSource) && NewWebPageFound != null)
 				{
 					NewWebPageFound(browser.Document);
 				}
 				
 			}
-			else //OldSource = not set at first pass
+			else if (NewWebPageFound != null) //OldSource = not set at first pass
 			{
 				NewWebPageFound(browser.Document);
 			}
@@ -91,6 +91,8 @@ namespace Sollanor.CallaDex
 		override public void OnStart()
 		{
 			thread = new Thread(new ThreadStart(this.TimerThread));
+			// Polling never keeps the program from ending.
+			thread.IsBackground = true;
 			thread.Start();
 			browser.DocumentComplete += new WebBrowser.WebBrowserEventHandler(this.OnNavigateOk);
 			

@@ -38,6 +38,10 @@ namespace Sollanor.Tests
 			infolet.ShortText = "Near Fort Worth";
 			infolet.FullText = "";
 			Assert.Equal(0.3 * 0.5 + 0.4 * 0.5, Algorithms.Search(new string[] {"fort", "wing"}, infolet), 6);
+			// An infolet with no texts, as Similarity allows.
+			infolet.ShortText = null;
+			infolet.FullText = null;
+			Assert.Equal(0.3 * 0.5, Algorithms.Search(new string[] {"fort", "wing"}, infolet), 6);
 		}
 
 		[Fact]

@@ -149,6 +149,7 @@ namespace Sollanor.Tests
 			UiThread ui = UiThread.Shared;
 			{
 				System.Collections.ArrayList found = System.Collections.ArrayList.Synchronized(new System.Collections.ArrayList());
+				System.Collections.ArrayList quietFound = System.Collections.ArrayList.Synchronized(new System.Collections.ArrayList());
 				WebPageAgent agent = (WebPageAgent)ui.Run(new CreateInvoker(delegate
 				{
 					WebPageAgent a = new WebPageAgent(server.Root + "agent");
@@ -156,16 +157,30 @@ namespace Sollanor.Tests
 					a.NewWebPageFound += delegate(IHTMLDocument2 doc) { found.Add(doc.body.innerText); };
 					return a;
 				}));
+				// One that nobody hears at first still keeps the page it saw.
+				WebPageAgent quiet = (WebPageAgent)ui.Run(new CreateInvoker(delegate
+				{
+					WebPageAgent a = new WebPageAgent(server.Root + "agent");
+					a.Interval = 1;
+					return a;
+				}));
 				for (int i = 0; i < 150 && found.Count == 0; i++)
 					Thread.Sleep(100);
 				Assert.Equal(new object[] {"First"}, found.ToArray());
 				Thread.Sleep(2500);
 				Assert.Equal(1, found.Count);
+				quiet.NewWebPageFound += delegate(IHTMLDocument2 doc) { quietFound.Add(doc.body.innerText); };
+				Thread.Sleep(1500);
+				Assert.Empty(quietFound);
 
 				server.Put("agent", server.Page("Agent", "<p>Second</p>"));
 				for (int i = 0; i < 50 && found.Count == 1; i++)
 					Thread.Sleep(100);
 				Assert.Equal("Second", found[1]);
+				for (int i = 0; i < 50 && quietFound.Count == 0; i++)
+					Thread.Sleep(100);
+				quiet.Stop();
+				Assert.Equal(new object[] {"Second"}, quietFound.ToArray());
 
 				agent.Stop();
 				server.Put("agent", server.Page("Agent", "<p>Third</p>"));
@@ -191,10 +206,16 @@ namespace Sollanor.Tests
 				none.Acted += delegate { acted++; };
 				ui.Run(new MethodInvoker(delegate { none.Act(browser); }));
 
+				// Of two links with that text, the first is followed, once.
+				server.Put("twice", server.Page("Twice", "<a href='other'>Other page</a> <a href='news'>Other page</a>"));
+				loaded.Reset();
+				browser.Navigate(server.Root + "twice");
+				Assert.True(loaded.WaitOne(10000));
 				FollowLink follow = new FollowLink("Other page");
 				follow.Acted += delegate { acted++; done.Set(); };
 				ui.Run(new MethodInvoker(delegate { follow.Act(browser); }));
 				Assert.True(done.WaitOne(10000));
+				Thread.Sleep(500);
 				Assert.Equal(1, acted);
 				Assert.Equal("The other page", browser.Document.body.innerText);
 			}
@@ -305,6 +326,28 @@ namespace Sollanor.Tests
 
 			HTMLElementShadow copy = new HTMLElementShadow(shadow);
 			Assert.Equal(shadow.ToString(), copy.ToString());
+
+			// A shadow with more parts than its page, as after a crossover, still builds once its
+			// message is closed.
+			body.Children.Add(new HTMLElementShadow());
+			object result = null;
+			UiThread ui = UiThread.Shared;
+			ui.Post(new MethodInvoker(delegate
+			{
+				try { result = shadow.BuildHTMLDocument(); }
+				catch (Exception e) { result = e; }
+			}));
+			for (int i = 0; i < 100 && result == null; i++)
+			{
+				Thread.Sleep(100);
+				ui.Run(new MethodInvoker(delegate
+				{
+					foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
+						if (form.GetType().Name == "MessageBoxForm")
+							form.Close();
+				}));
+			}
+			Assert.IsAssignableFrom<IHTMLDocument2>(result);
 		}
 
 		private static int Count(HTMLElementShadow s)
@@ -352,6 +395,9 @@ namespace Sollanor.Tests
 
 			HTMLElementShadowOperations.Mutate(news);
 			Assert.Equal(1, Invisible(news));
+			// A page without tables, rows or frames has nothing to mutate.
+			HTMLElementShadowOperations.Mutate(other);
+			Assert.Equal(0, Invisible(other));
 
 			HTMLElementShadow child1, child2;
 			HTMLElementShadowOperations.Crossover(news, other, out child1, out child2);

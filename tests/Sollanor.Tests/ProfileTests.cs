@@ -142,8 +142,12 @@ namespace Sollanor.Tests
 			definition.SourceURLChanged += delegate { seen = definition.SourceURL; };
 			definition.SourceURL = "http://news.localhost/";
 			Assert.Equal("http://news.localhost/", seen);
+			definition.ResultInfoChanged += delegate { seen = definition.ResultInfo; };
+			definition.ResultInfo = "3 infolets";
+			Assert.Equal("3 infolets", seen);
 
 			Assert.True(Helpers.IsHtml("<html><head></head><body bgcolor=white></body></html>"));
+			Assert.True(Helpers.IsHtml("<html lang=en><head profile=x></head><body></body></html>"));
 			Assert.False(Helpers.IsHtml("<html><body></body></html>"));
 
 			StringWriter console = new StringWriter();

@@ -96,6 +96,11 @@ namespace Sollanor.Tests
 			Assert.Equal("Wing found", infolets[0].Title);
 			Assert.Equal("Near Fort Worth.", infolets[0].ShortText);
 			Assert.Equal(new System.DateTime(2003, 2, 3), infolets[0].CreatedAt);
+
+			// A bad expression leaves no output, as the wizard's preview reads it.
+			fn.RegularExpression = "(?<date>";
+			fn.RunNext();
+			Assert.Null(fn.Output);
 		}
 
 		[Fact]
