@@ -154,6 +154,10 @@ namespace PrileLin
 				{
 				throw new Exception("Sollanor CallaDex registry read error ["+e.Message+"].");
                 }
+				finally
+				{
+					index.Close();
+				}
 
 				return show;
 			}
@@ -179,6 +183,10 @@ namespace PrileLin
 				{
 					throw new Exception("Sollanor CallaDex registry read error ["+e.Message+"].");
 				}
+				finally
+				{
+					index.Close();
+				}
 
 				return show;
 			}
@@ -196,13 +204,18 @@ namespace PrileLin
 
 				try
 				{
-					// A missing value defaults to "3". Any exception during the read or conversion
-					// is rewrapped, and ShowUp and HideDown catch it and just hide the form.
-					return (ViewRulesForm.InfoletPopupLocations)index.GetValue("AlertLocation", "3");
+					// A missing value defaults to "3"; a number stored as text counts as well. Any
+					// exception during the read or conversion is rewrapped, and ShowUp and HideDown
+					// catch it and just hide the form.
+					return (ViewRulesForm.InfoletPopupLocations)Convert.ToInt32(index.GetValue("AlertLocation", "3"));
 				}
 				catch (Exception e)
 				{
 					throw new Exception("Sollanor CallaDex registry read error ["+e.Message+"].");
+				}
+				finally
+				{
+					index.Close();
 				}
 			}
 		}
@@ -240,6 +253,22 @@ namespace PrileLin
 				{
 					Infolet ii=(Infolet)queue.Dequeue();
 
+					// The setting is checked before each item; when it is off, or cannot be read,
+					// the item and those still waiting are dropped rather than displayed.
+					bool show=false;
+					try
+					{
+						show=ShowAlerts;
+					}
+					catch (Exception)
+					{
+					}
+					if (!show)
+					{
+						queue.Clear();
+						continue;
+					}
+
 					// Controls belong to the UI thread, so each update goes there through Invoke,
 					// which blocks until the call returns. The item is filled in before the
 					// slide-in, so content never changes while visible.
@@ -254,14 +283,6 @@ namespace PrileLin
 
 					// Short pause after hiding, so consecutive items appear as separate alerts.
 					Thread.Sleep(200);
-
-					// The setting is checked after each shown item; when it is off, items still
-					// waiting are dropped rather than displayed.
-					if (!ShowAlerts)
-					{
-						queue.Clear();
-					}
-
 				}
 				else
 				{

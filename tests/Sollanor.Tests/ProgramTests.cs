@@ -110,5 +110,52 @@ namespace Sollanor.Tests
 			ui.Run(new MethodInvoker(popup.Close));
 			Installer.Installer.Main(new string[0]);
 		}
+
+		[Fact]
+		public void AlertsOffOrUnreadableShowNothingAndTheCornerHasADefault()
+		{
+			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Sollanor\Sollanor CallaDex", true);
+			key.SetValue("ShowAlerts", "0");
+			key.Close();
+			UiThread ui = UiThread.Shared;
+			InfoletPopupForm popup = (InfoletPopupForm)ui.Run(new Getter(delegate
+			{
+				InfoletPopupForm form = new InfoletPopupForm();
+				form.Show();
+				return form;
+			}));
+			Getter hidden = new Getter(delegate { return popup.Left == 10000; });
+			try
+			{
+				Infolet infolet = new Infolet();
+				infolet.Title = "Wing found";
+				popup.ShowInfolet(infolet);
+				Thread.Sleep(1000);
+				Assert.True((bool)ui.Run(hidden), "shown with alerts off");
+
+				// With no settings at all the worker goes on, showing nothing.
+				Registry.CurrentUser.DeleteSubKeyTree(@"Software\Sollanor\Sollanor CallaDex");
+				popup.ShowInfolet(infolet);
+				Thread.Sleep(1000);
+				Assert.True((bool)ui.Run(hidden), "shown with no settings");
+
+				// Alerts on, and no corner named: the bottom right.
+				Installer.Installer.Main(new string[0]);
+				key = Registry.CurrentUser.OpenSubKey(@"Software\Sollanor\Sollanor CallaDex", true);
+				key.DeleteValue("AlertLocation");
+				key.Close();
+				popup.ShowInfolet(infolet);
+				for (int i = 0; i < 50 && !(bool)ui.Run(new Getter(delegate { return popup.Height == 82; })); i++)
+					Thread.Sleep(100);
+				Rectangle area = Screen.PrimaryScreen.WorkingArea;
+				Assert.Equal((area.Width - popup.Width) + "," + (area.Bottom - 81) + ",82",
+					(string)ui.Run(new Getter(delegate { return popup.Left + "," + popup.Top + "," + popup.Height; })));
+			}
+			finally
+			{
+				ui.Run(new MethodInvoker(popup.Close));
+				Installer.Installer.Main(new string[0]);
+			}
+		}
 	}
 }
