@@ -68,20 +68,31 @@ namespace Sollanor.Tests
 			Assert.True(new InstanceControl("no-such-program").IsAnyInstanceExist());
 		}
 
-		[Fact]
-		public void TheAlertSlidesInAtTheCornerTheRegistryNames()
+		private static RegistryKey Settings()
 		{
-			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Sollanor\Sollanor CallaDex", true);
-			key.SetValue("AlertLocation", (int)ViewRulesForm.InfoletPopupLocations.TopRight);
-			key.Close();
+			return Registry.CurrentUser.OpenSubKey(@"Software\Sollanor\Sollanor CallaDex", true);
+		}
 
-			UiThread ui = UiThread.Shared;
-			InfoletPopupForm popup = (InfoletPopupForm)ui.Run(new Getter(delegate
+		/// <summary>A new alert window, shown on the UI thread.</summary>
+		private static InfoletPopupForm ShowPopup(UiThread ui)
+		{
+			return (InfoletPopupForm)ui.Run(new Getter(delegate
 			{
 				InfoletPopupForm form = new InfoletPopupForm();
 				form.Show();
 				return form;
 			}));
+		}
+
+		[Fact]
+		public void TheAlertSlidesInAtTheCornerTheRegistryNames()
+		{
+			RegistryKey key = Settings();
+			key.SetValue("AlertLocation", (int)ViewRulesForm.InfoletPopupLocations.TopRight);
+			key.Close();
+
+			UiThread ui = UiThread.Shared;
+			InfoletPopupForm popup = ShowPopup(ui);
 			Infolet first = new Infolet();
 			first.Title = "Talks resume";
 			first.ShortText = "In Geneva.";
@@ -114,16 +125,11 @@ namespace Sollanor.Tests
 		[Fact]
 		public void AlertsOffOrUnreadableShowNothingAndTheCornerHasADefault()
 		{
-			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Sollanor\Sollanor CallaDex", true);
+			RegistryKey key = Settings();
 			key.SetValue("ShowAlerts", "0");
 			key.Close();
 			UiThread ui = UiThread.Shared;
-			InfoletPopupForm popup = (InfoletPopupForm)ui.Run(new Getter(delegate
-			{
-				InfoletPopupForm form = new InfoletPopupForm();
-				form.Show();
-				return form;
-			}));
+			InfoletPopupForm popup = ShowPopup(ui);
 			Getter hidden = new Getter(delegate { return popup.Left == 10000; });
 			try
 			{
@@ -141,7 +147,7 @@ namespace Sollanor.Tests
 
 				// Alerts on, and no corner named: the bottom right.
 				Installer.Installer.Main(new string[0]);
-				key = Registry.CurrentUser.OpenSubKey(@"Software\Sollanor\Sollanor CallaDex", true);
+				key = Settings();
 				key.DeleteValue("AlertLocation");
 				key.Close();
 				popup.ShowInfolet(infolet);
