@@ -205,16 +205,16 @@ namespace Sollanor.CallaDex
 			this.parent = parent;
 		}
 
-		public void Add(HTMLElementShadow company)
+		public void Add(HTMLElementShadow shadow)
 		{
-			company.Parent = parent;
-			col.Add(company);
+			shadow.Parent = parent;
+			col.Add(shadow);
 		}
 
-		public void Remove(HTMLElementShadow company)
+		public void Remove(HTMLElementShadow shadow)
 		{
-			company.Parent = null;
-			col.Remove(company);
+			shadow.Parent = null;
+			col.Remove(shadow);
 		}
 
 		public int Count
