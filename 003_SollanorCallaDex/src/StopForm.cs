@@ -2,9 +2,8 @@
  * Edits a step that drops the rows after and including a marker, plus a chosen number of further
  * rows from the bottom, and previews its output. The constructor loads SearchFor,
  * RemoveBottomRowCount and Trim into the controls. Each control's handler writes its setting back
- * and reruns the step through UpdateResult. The box named textBoxRemoveBefore holds the marker.
- * Releasing the left button over a selection in the preview copies the selection into that box,
- * and a right click or Clear empties it.
+ * and reruns the step through UpdateResult. Releasing the left button over a selection in the
+ * preview copies the selection into the marker's box, and a right click or Clear empties it.
  */
 using System;
 using System.Drawing;
@@ -19,7 +18,7 @@ namespace Sollanor.CallaDex
     public class StopForm : Form
     {
         private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.TextBox textBoxRemoveBefore;
+        private System.Windows.Forms.TextBox textBoxRemoveAfter;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.ComboBox comboBoxRemoveAdditionalRows;
 
@@ -51,7 +50,7 @@ namespace Sollanor.CallaDex
 			// Assigned before the controls are set, because setting them raises handlers that
 			// dereference fn.
 			fn = func;
-			this.textBoxRemoveBefore.Text = fn.SearchFor;
+			this.textBoxRemoveAfter.Text = fn.SearchFor;
 			this.comboBoxRemoveAdditionalRows.Text = fn.RemoveBottomRowCount.ToString();
 			this.checkBoxTrim.Checked = fn.Trim;
         }
@@ -79,7 +78,7 @@ namespace Sollanor.CallaDex
         private void InitializeComponent()
         {
             this.label1 = new System.Windows.Forms.Label();
-            this.textBoxRemoveBefore = new System.Windows.Forms.TextBox();
+            this.textBoxRemoveAfter = new System.Windows.Forms.TextBox();
             this.label2 = new System.Windows.Forms.Label();
             this.comboBoxRemoveAdditionalRows = new System.Windows.Forms.ComboBox();
             this.checkBoxTrim = new System.Windows.Forms.CheckBox();
@@ -96,14 +95,14 @@ namespace Sollanor.CallaDex
             this.label1.TabIndex = 0;
             this.label1.Text = "Remove rows after:";
             // 
-            // textBoxRemoveBefore
+            // textBoxRemoveAfter
             // 
-			this.textBoxRemoveBefore.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.textBoxRemoveBefore.Location = new System.Drawing.Point(112, 184);
-			this.textBoxRemoveBefore.Name = "textBoxRemoveBefore";
-            this.textBoxRemoveBefore.TabIndex = 1;
-            this.textBoxRemoveBefore.Text = "****";
-            this.textBoxRemoveBefore.TextChanged += new System.EventHandler(this.textBoxRemoveBefore_TextChanged);
+			this.textBoxRemoveAfter.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this.textBoxRemoveAfter.Location = new System.Drawing.Point(112, 184);
+			this.textBoxRemoveAfter.Name = "textBoxRemoveAfter";
+            this.textBoxRemoveAfter.TabIndex = 1;
+            this.textBoxRemoveAfter.Text = "****";
+            this.textBoxRemoveAfter.TextChanged += new System.EventHandler(this.textBoxRemoveAfter_TextChanged);
 			// 
 			// label2
 			// 
@@ -173,7 +172,7 @@ namespace Sollanor.CallaDex
 																		  this.checkBoxTrim,
 																		  this.comboBoxRemoveAdditionalRows,
 																		  this.label2,
-																		  this.textBoxRemoveBefore,
+																		  this.textBoxRemoveAfter,
 																		  this.label1});
 
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
@@ -202,9 +201,9 @@ namespace Sollanor.CallaDex
             }
         }
 
-        private void textBoxRemoveBefore_TextChanged(object sender, System.EventArgs e)
+        private void textBoxRemoveAfter_TextChanged(object sender, System.EventArgs e)
         {
-            fn.SearchFor = textBoxRemoveBefore.Text;
+            fn.SearchFor = textBoxRemoveAfter.Text;
             UpdateResult();
         }
 
@@ -247,7 +246,7 @@ namespace Sollanor.CallaDex
             {
                 if (newText != null)
                 {
-                    textBoxRemoveBefore.Text = newText;
+                    textBoxRemoveAfter.Text = newText;
                     // Reset so that only a fresh selection sets the marker on the next left
                     // release.
                     newText = null;
@@ -257,14 +256,14 @@ namespace Sollanor.CallaDex
             {
                 // Emptying the box raises TextChanged, which sets SearchFor to an empty string and
                 // reruns the step.
-                textBoxRemoveBefore.Text = "";
+                textBoxRemoveAfter.Text = "";
             }
         }
 
 		private void buttonClear_Click(object sender, System.EventArgs e)
 		{
 			// Same effect as a right click in the preview.
-			textBoxRemoveBefore.Text = "";
+			textBoxRemoveAfter.Text = "";
 		}
     }
 }

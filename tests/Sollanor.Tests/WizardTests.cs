@@ -135,11 +135,11 @@ namespace Sollanor.Tests
 
 			Click(ui, wizard, "buttonNext");
 			page = (Form)ui.Run(new Getter(delegate { return Find(wizard, "StopForm"); }));
-			Type(ui, page, "textBoxRemoveBefore", "More news");
+			Type(ui, page, "textBoxRemoveAfter", "More news");
 			Assert.EndsWith("The talks resumed.\n", Preview(ui, page, "richTextBoxResult"));
-			Type(ui, page, "textBoxRemoveBefore", "Not on the page");
+			Type(ui, page, "textBoxRemoveAfter", "Not on the page");
 			Assert.Equal("ERROR", Preview(ui, page, "richTextBoxResult"));
-			Type(ui, page, "textBoxRemoveBefore", "More news");
+			Type(ui, page, "textBoxRemoveAfter", "More news");
 
 			Click(ui, wizard, "buttonNext");
 			page = (Form)ui.Run(new Getter(delegate { return Find(wizard, "SplitForm"); }));
