@@ -52,7 +52,6 @@ namespace Sollanor.CallaDex
 		{
 			Sollanor.Messaging.MapiX mapi = new MapiX();
 			mapi.Logon();
-			DateTime now = DateTime.Now;
 
 			try
 			{

@@ -12,7 +12,7 @@ namespace Sollanor.CallaDex
 		{
 			if (Input is mshtml.IHTMLDocument2)
 			{
-				Output = (mshtml.IHTMLDocument2) Input as mshtml.IHTMLDocument2;
+				Output = Input;
 			}
 		}
 	}

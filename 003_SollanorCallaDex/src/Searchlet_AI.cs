@@ -187,11 +187,11 @@ namespace Sollanor.CallaDex
 		{
 			// Only references are copied, so the array can be reordered without touching the
 			// collection, but the Searchlet objects are shared.
-			Searchlet[] nets = new Searchlet[this.Count];
+			Searchlet[] searchlets = new Searchlet[this.Count];
 			for (int i=0; i<this.Count; i++)
-				nets[i] = this[i];
+				searchlets[i] = this[i];
 
-			return nets;
+			return searchlets;
 		}
 
 		#region ICollection Members

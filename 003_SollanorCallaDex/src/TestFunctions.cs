@@ -387,7 +387,7 @@ namespace Sollanor.CallaDex {
 		}
 		
 		public override void Run() {
-			Text problem = (Text)Input;
+			Text text = (Text)Input;
 
 			Text[] sections;
 
@@ -398,15 +398,15 @@ namespace Sollanor.CallaDex {
 
 				if (splitSize > 0) {
 					// Split into parts with the specified number of rows.
-					sections = problem.SplitAtEvery(splitSize);
+					sections = text.SplitAtEvery(splitSize);
 				}
 				else {
 					// Split at tag (regexp).
-					sections = problem.SplitExpr(SplitTag);
+					sections = text.SplitExpr(SplitTag);
 				}
 			} catch {
 				// Split at tag (regexp).
-				sections = problem.SplitExpr(SplitTag);
+				sections = text.SplitExpr(SplitTag);
 			}
 
 
