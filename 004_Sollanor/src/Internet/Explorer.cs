@@ -79,7 +79,7 @@ namespace Sollanor.Internet
 				Anchor[] anchors = new Anchor[this.Count];
 				for (int i=0; i<this.Count; i++)
 				{
-					anchors[i] = (Anchor)this[i];
+					anchors[i] = this[i];
 				}
 				
 				return anchors;
@@ -357,7 +357,6 @@ namespace Sollanor.Internet
 
 			if (this.ie!=null)
 			{
-				tagREADYSTATE state = this.ie.ReadyState;
 				this.ie.Navigate(url, ref flags[0], ref flags[1], ref flags[2], ref flags[3]);
 			}
 			else
@@ -481,8 +480,7 @@ namespace Sollanor.Internet
 			{
 				if (this.ie2!=null && this.ie2.InvokeRequired)
 				{
-					string innerText = (string)this.ie2.Invoke(new GetTextDelegate(this.GetInnerTextInvoker));
-					return innerText;
+					return (string)this.ie2.Invoke(new GetTextDelegate(this.GetInnerTextInvoker));
 				}
 				else
 				{
@@ -536,8 +534,7 @@ namespace Sollanor.Internet
 			{
 				if (this.ie2!=null && this.ie2.InvokeRequired)
 				{
-					string innerHtml = (string)this.ie2.Invoke(new GetTextDelegate(this.GetInnerHtmlInvoker));
-					return innerHtml;
+					return (string)this.ie2.Invoke(new GetTextDelegate(this.GetInnerHtmlInvoker));
 				}
 				else
 				{
@@ -554,7 +551,6 @@ namespace Sollanor.Internet
 			// Takes every a element. Those whose innerText or href is null are left out, and the
 			// text is trimmed, so " Home " is stored as "Home".
 			IHTMLElementCollection c = (IHTMLElementCollection)this.Document2.all.tags("a");
-			int count = c.length;
 			foreach (IHTMLAnchorElement a in c)
 			{
 				try
@@ -592,14 +588,12 @@ namespace Sollanor.Internet
 		{
 			if (this.ie2!=null && this.ie2.InvokeRequired)
 			{
-				AnchorCollection anchors = (AnchorCollection)this.ie2.Invoke(new GetAnchorsDelegate(this.GetAnchorsInvoker));
-				return anchors;
+				return (AnchorCollection)this.ie2.Invoke(new GetAnchorsDelegate(this.GetAnchorsInvoker));
 			}
 			else
 			{
 				AnchorCollection anchors = new AnchorCollection();
 				IHTMLElementCollection c = (IHTMLElementCollection)this.Document2.all.tags("a");
-				int count = c.length;
 				foreach (IHTMLAnchorElement a in c)
 				{
 					try
@@ -644,7 +638,7 @@ namespace Sollanor.Internet
 
 				// True only for READYSTATE_COMPLETE; the loading and interactive states give
 				// false.
-				return (this.ie2.ReadyState==tagREADYSTATE.READYSTATE_COMPLETE) ? true : false;
+				return (this.ie2.ReadyState==tagREADYSTATE.READYSTATE_COMPLETE);
 			}
 		}
 
