@@ -1,11 +1,11 @@
 /*
  * Runs a borderless, always-on-top alert window fed by a synchronized queue. Callers add items
- * through ShowInfolet, and a worker thread started in Form1_Load polls the queue. For each item
- * the worker uses Invoke to run UpdatePopup, then ShowUp, and later HideDown on the UI thread,
- * holding the alert visible for five seconds in between. ShowUp and HideDown read the screen
- * corner from the registry and animate the form's height two pixels per step. They re-anchor the
- * child controls so the content slides in from the nearest screen edge. Kill aborts the worker and
- * is reached from both Closing and Dispose.
+ * through ShowInfolet, and a worker thread started in InfoletPopupForm_Load polls the queue. For
+ * each item the worker uses Invoke to run UpdatePopup, then ShowUp, and later HideDown on the UI
+ * thread, holding the alert visible for five seconds in between. ShowUp and HideDown read the
+ * screen corner from the registry and animate the form's height two pixels per step. They re-anchor
+ * the child controls so the content slides in from the nearest screen edge. Kill aborts the worker
+ * and is reached from both Closing and Dispose.
  */
 using System;
 using System.Drawing;
@@ -75,8 +75,8 @@ namespace PrileLin
 		string url;
 
 		/// <summary>
-		/// Fully expanded height, set in Form1_Load; ShowUp and HideDown animate between zero and
-		/// this value.
+		/// Fully expanded height, set in InfoletPopupForm_Load; ShowUp and HideDown animate between
+		/// zero and this value.
 		/// </summary>
 		int originalHeight;
 
@@ -113,7 +113,7 @@ namespace PrileLin
 			i.Url=url;
 			i.Title=title;
 			i.ShortText=shortText;
-			// The item waits in the queue until Form1_Load starts the worker thread.
+			// The item waits in the queue until InfoletPopupForm_Load starts the worker thread.
 			ShowInfolet(i);
 		}
 
@@ -135,8 +135,8 @@ namespace PrileLin
 		{
 			get
 			{
-				RegistryKey index = Registry.CurrentUser.OpenSubKey("Software\\Sollanor\\Sollanor CallaDex");
-                if(index==null)
+				RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("Software\\Sollanor\\Sollanor CallaDex");
+                if(registryKey==null)
                 {
 					throw new Exception("Sollanor CallaDex registry key missing. Please re-install Sollanor CallaDex.");
                 }
@@ -148,7 +148,7 @@ namespace PrileLin
 				// Only the exact string "1" enables alerts, and a missing value falls back to "0".
 				// A stored value that is not a string fails the cast, and the error is rethrown
 				// with its message.
-				show=(string)index.GetValue("ShowAlerts", "0")=="1";
+				show=(string)registryKey.GetValue("ShowAlerts", "0")=="1";
 				}
 				catch (Exception e)
 				{
@@ -156,7 +156,7 @@ namespace PrileLin
                 }
 				finally
 				{
-					index.Close();
+					registryKey.Close();
 				}
 
 				return show;
@@ -167,17 +167,17 @@ namespace PrileLin
 		{
 			get
 			{
-				RegistryKey index = Registry.CurrentUser.OpenSubKey("Software\\Sollanor\\Sollanor CallaDex");
-                if(index==null)
+				RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("Software\\Sollanor\\Sollanor CallaDex");
+                if(registryKey==null)
                 {
 					throw new Exception("Sollanor CallaDex registry key missing. Please re-install Sollanor CallaDex.");
                 }
 
-				bool show=false;
+				bool play=false;
 
 				try
 				{
-					show=(string)index.GetValue("PlaySound", "0")=="1";
+					play=(string)registryKey.GetValue("PlaySound", "0")=="1";
 				}
 				catch (Exception e)
 				{
@@ -185,10 +185,10 @@ namespace PrileLin
 				}
 				finally
 				{
-					index.Close();
+					registryKey.Close();
 				}
 
-				return show;
+				return play;
 			}
 		}
 
@@ -196,8 +196,8 @@ namespace PrileLin
 		{
 			get
 			{
-				RegistryKey index = Registry.CurrentUser.OpenSubKey("Software\\Sollanor\\Sollanor CallaDex");
-                if(index==null)
+				RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("Software\\Sollanor\\Sollanor CallaDex");
+                if(registryKey==null)
                 {
 					throw new Exception("Sollanor CallaDex registry key missing. Please re-install Sollanor CallaDex.");
                 }
@@ -207,7 +207,7 @@ namespace PrileLin
 					// A missing value defaults to "3"; a number stored as text counts as well. Any
 					// exception during the read or conversion is rewrapped, and ShowUp and HideDown
 					// catch it and just hide the form.
-					return (ViewRulesForm.InfoletPopupLocations)Convert.ToInt32(index.GetValue("AlertLocation", "3"));
+					return (ViewRulesForm.InfoletPopupLocations)Convert.ToInt32(registryKey.GetValue("AlertLocation", "3"));
 				}
 				catch (Exception e)
 				{
@@ -215,7 +215,7 @@ namespace PrileLin
 				}
 				finally
 				{
-					index.Close();
+					registryKey.Close();
 				}
 			}
 		}
@@ -251,7 +251,7 @@ namespace PrileLin
 			{
 				if (queue.Count!=0)
 				{
-					Infolet ii=(Infolet)queue.Dequeue();
+					Infolet infolet=(Infolet)queue.Dequeue();
 
 					// The setting is checked before each item; when it is off, or cannot be read,
 					// the item and those still waiting are dropped rather than displayed.
@@ -272,7 +272,7 @@ namespace PrileLin
 					// Controls belong to the UI thread, so each update goes there through Invoke,
 					// which blocks until the call returns. The item is filled in before the
 					// slide-in, so content never changes while visible.
-					this.Invoke(new UpdatePopupDelegate(UpdatePopup), new object[] {ii});
+					this.Invoke(new UpdatePopupDelegate(UpdatePopup), new object[] {infolet});
 					this.Invoke(new UpdateLocationDelegate(ShowUp));
 
 					// Sleeping on the worker keeps the UI thread free during the five seconds the
@@ -352,7 +352,7 @@ namespace PrileLin
             this.panelBorder.Name = "panelBorder";
             this.panelBorder.Size = new System.Drawing.Size(328, 80);
             this.panelBorder.TabIndex = 1;
-            this.panelBorder.Paint += new System.Windows.Forms.PaintEventHandler(this.panel1_Paint);
+            this.panelBorder.Paint += new System.Windows.Forms.PaintEventHandler(this.panelBorder_Paint);
             // 
             // pictureBoxSollanor
             // 
@@ -364,7 +364,7 @@ namespace PrileLin
             this.pictureBoxSollanor.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
             this.pictureBoxSollanor.TabIndex = 3;
             this.pictureBoxSollanor.TabStop = false;
-            this.pictureBoxSollanor.Click += new System.EventHandler(this.pictureBox2_Click);
+            this.pictureBoxSollanor.Click += new System.EventHandler(this.pictureBoxSollanor_Click);
             // 
             // linkLabelTitleUrl
             // 
@@ -377,7 +377,7 @@ namespace PrileLin
             this.linkLabelTitleUrl.TabIndex = 2;
             this.linkLabelTitleUrl.TabStop = true;
             this.linkLabelTitleUrl.Text = "Crucial section of Columbia wing found in Texas";
-            this.linkLabelTitleUrl.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.linkLabelTitleUrl.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelTitleUrl_LinkClicked);
             // 
             // pictureBoxCallaDexIcon
             // 
@@ -400,14 +400,14 @@ namespace PrileLin
             this.ShowInTaskbar = false;
             this.Text = "Sollanor CallaDex News Alert";
             this.Closing += new System.ComponentModel.CancelEventHandler(this.InfoletPopupForm_Closing);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.InfoletPopupForm_Load);
             this.panelBorder.ResumeLayout(false);
             this.ResumeLayout(false);
 
 		}
 		#endregion
 
-		private void Form1_Load(object sender, System.EventArgs e)
+		private void InfoletPopupForm_Load(object sender, System.EventArgs e)
 		{
 			Left=10000;
 
@@ -620,12 +620,12 @@ namespace PrileLin
 		{
 		}
 
-		private void pictureBox2_Click(object sender, System.EventArgs e)
+		private void pictureBoxSollanor_Click(object sender, System.EventArgs e)
 		{
 			Process.Start("http://sollanor.example");
 		}
 
-		private void linkLabel1_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
+		private void linkLabelTitleUrl_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
 			try
 			{
@@ -707,7 +707,7 @@ namespace PrileLin
 			}
 		}
 
-		private void panel1_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+		private void panelBorder_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 		
 		}

@@ -178,23 +178,23 @@ namespace PrileLin
 					{
 						throw new Exception("Misplaced string expression");
 					}
-					Expression expr_1 = new Expression(GetString(text, ref index));
+					Expression quoted = new Expression(GetString(text, ref index));
 					if(bReturn)
 					{
-						return expr_1;
+						return quoted;
 					}					
-					return Parse(text, ref index, expr_1, false);
+					return Parse(text, ref index, quoted, false);
 				case Tokens.None:
 					if(lvalue != null)
 					{
 						throw new Exception("Misplaced string expression");
 					}				
-					Expression expr_2 = new Expression(GetUnquotedString(text, ref index));
+					Expression unquoted = new Expression(GetUnquotedString(text, ref index));
 					if(bReturn)
 					{
-						return expr_2;
+						return unquoted;
 					}					
-					return Parse(text, ref index, expr_2, false);
+					return Parse(text, ref index, unquoted, false);
 				case Tokens.Not:
 					if(lvalue != null)
 					{

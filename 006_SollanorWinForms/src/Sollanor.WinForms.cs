@@ -26,10 +26,10 @@ namespace Sollanor.WinForms
         /// <returns>true - exist, false - no exist</returns>
         public bool IsAnyInstanceExist()
         {
-            System.Diagnostics.Process[] istance = System.Diagnostics.Process.GetProcessesByName(stProcName);
+            System.Diagnostics.Process[] instances = System.Diagnostics.Process.GetProcessesByName(stProcName);
             // Zero matches also yields true, such as when the stored name differs from this
             // process's name; only exactly one match gives false.
-            if(istance.Length != 1)
+            if(instances.Length != 1)
             {
                 return true;
             }
