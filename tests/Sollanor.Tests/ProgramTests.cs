@@ -24,7 +24,7 @@ namespace Sollanor.Tests
 
 		private static Process Start(string profile, string store)
 		{
-			string dir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../005_PrileLin/bin/Debug/net48"));
+			string dir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../PrileLin/bin/Debug/net48"));
 			ProcessStartInfo info = new ProcessStartInfo(Path.Combine(dir, "PrileLin"), "PrileLin.exe " + profile);
 			info.WorkingDirectory = dir;
 			info.UseShellExecute = false;
